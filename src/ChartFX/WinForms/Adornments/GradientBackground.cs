@@ -9,6 +9,7 @@ using System.IO;
 using System.Windows.Forms;
 using ChartFX.WinForms.Adornments.Internal;
 using SysaVo.WinForms.Internal;
+using PropertyManager = SysaVo.WinForms.Internal.PropertyManager;
 
 [assembly: SuppressMessage("Microsoft.Design", "CA1001:TypesThatOwnDisposableFieldsShouldBeDisposable", Scope = "type", Target = "ChartFX.WinForms.Adornments.GradientBackground")]
 namespace ChartFX.WinForms.Adornments

@@ -1,0 +1,11 @@
+namespace ChartFX.WinForms.Adornments
+{
+	public enum ImageMode
+	{
+		Stretch,
+		Clipped,
+		Tile,
+		Center,
+		Watermark
+	}
+}

@@ -1,0 +1,9 @@
+namespace ChartFX.WinForms.Adornments.Internal
+{
+	public enum AdornmentElementColor
+	{
+		Border,
+		Background,
+		AlternateBackground
+	}
+}

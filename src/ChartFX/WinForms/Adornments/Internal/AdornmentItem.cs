@@ -1,0 +1,10 @@
+namespace ChartFX.WinForms.Adornments.Internal
+{
+	public enum AdornmentItem
+	{
+		Border,
+		InternalBorder,
+		InternalRectBorder,
+		Background
+	}
+}

@@ -1,0 +1,6 @@
+namespace ChartFX.WinForms.Adornments.Internal
+{
+	public interface IBackgroundAdornment : IAdornment
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace SysaVo.WinForms.Internal
+{
+	public interface IPersistBase
+	{
+		PersistStyle Style { get; }
+	}
+}
