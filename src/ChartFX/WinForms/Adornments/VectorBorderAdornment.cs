@@ -384,7 +384,13 @@ namespace ChartFX.WinForms.Adornments
 
 		void IAdornment.Draw(IGraphicsEx g, Rectangle area, Color color)
 		{
-			// not impl
+			AdornmentInfo info = new AdornmentInfo();
+			info.clrExternal = color;
+			info.bNoBack = true;
+			PaintInfo paintInfo = new PaintInfo();
+			paintInfo.adornment = this;
+			paintInfo.gx = g;
+			((IAdornment)this).Draw(AdornmentItem.Border, g, ref area, ref info, ref paintInfo);
 		}
 
 		#region IDisposable Members

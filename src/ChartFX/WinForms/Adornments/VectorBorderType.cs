@@ -1,0 +1,7 @@
+namespace ChartFX.WinForms.Adornments
+{
+	public enum VectorBorderType
+	{
+		Default = 0
+	}
+}

@@ -1,0 +1,7 @@
+namespace SysaVo.WinForms.Internal.Vector
+{
+	public enum DataTemplatePaintFlags
+	{
+		None = 0
+	}
+}
