@@ -113,7 +113,7 @@ namespace ChartFX.WinForms.Adornments {
 			propertyManager.Load(reader);
 			// Only a non-external load clears a color the reader does not supply; an external load
 			// keeps the current color.
-			bool shouldReset = (reader.Style & Style.External) == 0;
+			bool shouldReset = (reader.Style & PersistStyle.External) == 0;
 			bool found = false;
 
 			// A found value goes through Set, so a loaded color counts as set and is saved again
@@ -255,6 +255,12 @@ namespace ChartFX.WinForms.Adornments {
 			return AdornmentFlags.Paint;
 		}
 		public void Draw(IGraphicsEx gx, System.Drawing.Rectangle r, Color clrExternal) {
+			AdornmentInfo info = new AdornmentInfo();
+			info.clrExternal = clrExternal;
+			PaintInfo paintInfo = new PaintInfo();
+			paintInfo.adornment = this;
+			paintInfo.gx = gx;
+			((IAdornment)this).Draw(AdornmentItem.Background, gx, ref r, ref info, ref paintInfo);
 		}
 
 		static SolidBackground() {

@@ -722,12 +722,13 @@ namespace ChartFX.WinForms.Adornments
         /// <param name="clrExternal">A System.Drawing.Color containing the background color.</param>
         public void Draw(IGraphicsEx gx, Rectangle r, Color clrExternal)
         {
-            // The adornment info is left empty apart from the external color. The clear back color
-            // makes Draw look up the background color through the host.
+            // The adornment info holds the external color and the attached host. The clear back
+            // color makes Draw look up the background color through the host.
             AdornmentInfo ai = new AdornmentInfo();
             PaintInfo pi = new PaintInfo();
 
             ai.clrExternal = clrExternal;
+            ai.host = iahHost;
             pi.adornment = this;
             pi.gx = gx;
             ((IAdornment) this).Draw(AdornmentItem.Background,

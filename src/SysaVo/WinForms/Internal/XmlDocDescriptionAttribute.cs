@@ -51,9 +51,10 @@ namespace SysaVo.WinForms.Internal {
 					if (name == null)
 						continue ;
 
-					// Skips the "X:" prefix and the first namespace segment, e.g.
-					// "P:SysaVo.WinForms.Chart.Color" becomes "WinForms.Chart.Color".
+					// Skips the "X:" prefix and the three namespace segments, e.g.
+					// "P:ChartFX.WinForms.Adornments.SimpleBorder.Type" becomes "SimpleBorder.Type".
 					int	index = name.IndexOf('.') ;
+					index = name.IndexOf('.', index + 1) ;
 					index = name.IndexOf('.', index + 1) ;
 					name = name.Substring(index + 1) ;
 
