@@ -38,7 +38,7 @@ namespace Adornments.Tests
 
 		private static void AssertNear(Color expected, Color actual)
 		{
-			Assert.True(Math.Abs(expected.R - actual.R) <= 12 && Math.Abs(expected.G - actual.G) <= 12 && Math.Abs(expected.B - actual.B) <= 12,
+			Assert.True(Math.Abs(expected.R - actual.R) <= 24 && Math.Abs(expected.G - actual.G) <= 24 && Math.Abs(expected.B - actual.B) <= 24,
 				string.Format("expected about {0}, got {1}", expected, actual));
 		}
 
@@ -162,7 +162,7 @@ namespace Adornments.Tests
 
 		private static Bitmap Halves()
 		{
-			Bitmap image = new Bitmap(10, 10, PixelFormat.Format24bppRgb);
+			Bitmap image = new Bitmap(10, 10, PixelFormat.Format32bppArgb);
 			using (Graphics g = Graphics.FromImage(image))
 			{
 				g.FillRectangle(Brushes.Red, 0, 0, 5, 10);

@@ -46,7 +46,7 @@ namespace ChartFX.WinForms.Adornments {
 		/// <param name="savedPropertyManagers">Binary stream the state is written to.</param>
 		/// <param name="level">The current property manager container level in case of the hierarchy</param>
 		/// <param name="index">The current property manager container index at current level</param>
-		/// <param name="reverseOperations">Indicates if the direction of operations (previous <-> next)
+		/// <param name="reverseOperations">Indicates if the direction of operations (previous &lt;-&gt; next)
 		/// needs to be changed</param>
 		/// <param name="isAnyPropertySet">Indicates if any property is set</param>
 		/// <param name="isAnyPropertyDirty">Indicates if any property is dirty</param>
@@ -65,7 +65,7 @@ namespace ChartFX.WinForms.Adornments {
 		/// <param name="savedPropertyManagers">Saved state that is read from the binary stream.</param>
 		/// <param name="level">The current property manager container level in case of the hierarchy</param>
 		/// <param name="index">The current property manager container index at current level</param>
-		/// <param name="reverseOperations">Indicates if the direction of operations (previous <-> next)
+		/// <param name="reverseOperations">Indicates if the direction of operations (previous &lt;-&gt; next)
 		/// needs to be changed</param>
 		[CLSCompliant(false)]
 		protected virtual void RestorePropertyManagers(System.IO.BinaryReader savedPropertyManagers, int level, int index, bool reverseOperations) {
