@@ -35,8 +35,8 @@ namespace ChartFX.WinForms.Adornments
 
         public override void DrawTile(IGraphicsEx gx, BorderEdge edge, ref Rectangle rect)
         {
-            SpriteFrame frame = primaryTiles.GetFrame(edge);
-            SpriteFrame mask = secondaryTiles.GetFrame(edge);
+            SpriteFrame frame = primaryTiles[edge];
+            SpriteFrame mask = secondaryTiles[edge];
             // The mask is drawn before the frame so the frame is painted on top. The frame is
             // optional, but the mask is always drawn.
             gx.DrawImage(mask.Image, rect, mask.Bounds.X, mask.Bounds.Y, mask.Bounds.Width, mask.Bounds.Height, GraphicsUnit.Pixel, MaskColorAttributes);
@@ -47,8 +47,8 @@ namespace ChartFX.WinForms.Adornments
 
         public override void DrawTiledEdges(IGraphicsEx gx, BorderEdge edge, ref Rectangle rect, int tileCount, bool horizontal)
         {
-            SpriteFrame frame = primaryTiles.GetFrame(edge);
-            SpriteFrame mask = secondaryTiles.GetFrame(edge);
+            SpriteFrame frame = primaryTiles[edge];
+            SpriteFrame mask = secondaryTiles[edge];
             Rectangle frameRect = frame.Bounds;
             Rectangle maskRect = mask.Bounds;
             bool tileMask = false;
@@ -203,7 +203,7 @@ namespace ChartFX.WinForms.Adornments
         /// </summary>
         private void DrawCorner(IGraphicsEx gx, BorderEdge corner, Point point, ImageAttributes mask)
         {
-            SpriteFrame frame = secondaryTiles.GetFrame(corner);
+            SpriteFrame frame = secondaryTiles[corner];
             Rectangle maskR = frame.Bounds;
 
             if ((corner & BorderEdge.Right) != 0)
@@ -262,17 +262,17 @@ namespace ChartFX.WinForms.Adornments
         {
             // When the primary sheet has bounds, sizes are measured from the secondary sheet.
             // Otherwise the primary sheet is used.
-            AdornmentSheet sheet = primaryTiles.HasBounds() ? secondaryTiles : primaryTiles;
+            AdornmentSheet sheet = primaryTiles.HasBounds ? secondaryTiles : primaryTiles;
 
-            if (edge != 0)
+            if (((int)edge & 0x1F) != 0)
             {
-                SpriteFrame frame = sheet.GetFrame(edge);
+                SpriteFrame frame = sheet[edge];
                 if (frame.Image != null)
                     return frame.Bounds.Size;
 
                 // If the chosen sheet has no image for the edge, the size falls back to the
                 // secondary sheet's slice.
-                return secondaryTiles.GetFrame(edge).Bounds.Size;
+                return secondaryTiles[edge].Bounds.Size;
             }
 
             BorderEdge head;
@@ -304,8 +304,8 @@ namespace ChartFX.WinForms.Adornments
                     return new Size(0, 0);
             }
 
-            Size sizeHead = sheet.GetFrame(head).Bounds.Size;
-            Size sizeTail = sheet.GetFrame(tail).Bounds.Size;
+            Size sizeHead = sheet[head].Bounds.Size;
+            Size sizeTail = sheet[tail].Bounds.Size;
 
             // An edge is as thick as the larger of its two end caps in each dimension.
             return new Size(Math.Max(sizeHead.Width, sizeTail.Width), Math.Max(sizeHead.Height, sizeTail.Height));
@@ -322,7 +322,7 @@ namespace ChartFX.WinForms.Adornments
         /// </summary>
         public TitleAdornment(PropertyReader reader)
         {
-            this.titleStyle = reader.ReadInt32();
+            this.titleStyle = reader.a();
             titleMargin = AdornmentBase.ReadRectangle(reader);
         }
 
