@@ -64,8 +64,9 @@ namespace Example
 			GradientBackground gradient = new GradientBackground(GradientType.Horizontal);
 			gradient.ColorFrom = Color.LightSkyBlue;
 			gradient.ColorTo = Color.MidnightBlue;
+			gradient.EffectArea = 100;
 
-			Save(folder, "simple-solid.png", new SimpleBorder(SimpleBorderType.Raised, Color.LightGray), new SolidBackground(Color.Honeydew));
+			Save(folder, "simple-solid.png", new SimpleBorder(SimpleBorderType.Raised, Color.SteelBlue), new SolidBackground(Color.Honeydew));
 			Save(folder, "image-gradient.png", new ImageBorder(ImageBorderType.Rounded, Color.White), gradient);
 			Save(folder, "vector-image.png", new VectorBorder(VectorBorderType.Default), imageBackground);
 		}
@@ -84,7 +85,6 @@ namespace Example
 				Rectangle inside = all;
 				Rectangle entire = all;
 				border.RecalcLayout(AdornmentItem.Border, ref inside, ref entire, 0);
-				background.RecalcLayout(AdornmentItem.Background, ref inside, ref inside, 0);
 				border.Draw(gx, all, Color.White);
 				background.Draw(gx, inside, Color.White);
 			}

@@ -99,7 +99,10 @@ namespace SysaVo.WinForms.Internal
 
 		public void DrawImage(Image image, Rectangle destRect, int srcX, int srcY, int srcWidth, int srcHeight, GraphicsUnit unit, ImageAttributes attributes)
 		{
-			graphics.DrawImage(image, destRect, srcX, srcY, srcWidth, srcHeight, unit, attributes == null ? null : attributes.Attributes);
+			// The three-point form scales both axes alike on every GDI+; the rectangle form leaves
+			// one axis unscaled under libgdiplus when only the other one stretches.
+			Point[] dest = { destRect.Location, new Point(destRect.Right, destRect.Top), new Point(destRect.Left, destRect.Bottom) };
+			graphics.DrawImage(image, dest, new Rectangle(srcX, srcY, srcWidth, srcHeight), unit, attributes == null ? null : attributes.Attributes);
 		}
 
 		public void Dispose()
