@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 
 using ChartFX.WinForms.Adornments;
+using ChartFX.WinForms.Adornments.Internal;
 using SysaVo.WinForms.Internal;
 using Xunit;
 
@@ -118,6 +119,28 @@ namespace Adornments.Tests
 
 			stream.Position = 0;
 			Assert.Throws<InvalidDataException>(() => ((IPropertyManagerContainer)new GradientBackground()).RestorePropertyManagers(new BinaryReader(stream), 1, 0, false));
+		}
+
+		[Fact]
+		public void Load_OfAGradientWithUnsetColoursLeavesItDrawingInTheHostsColours()
+		{
+			GradientBackground loaded = new GradientBackground();
+			((IPersistable)loaded).Load(Save(new GradientBackground()));
+			((IAdornment)loaded).Host = new TestHost { Background = Color.Red, AlternateBackground = Color.Red };
+			Bitmap bitmap = Canvas.Paint(40, 30, gx => loaded.Draw(gx, new Rectangle(0, 0, 40, 30), Color.White));
+
+			Assert.Equal(Color.Red.ToArgb(), bitmap.Argb(20, 15));
+		}
+
+		[Fact]
+		public void Save_KeepsAnImageBorderColourSetThroughItsProperty()
+		{
+			ImageBorder border = new ImageBorder(ImageBorderType.Glass);
+			border.Color = Color.Pink;
+			ImageBorder loaded = new ImageBorder();
+			((IPersistable)loaded).Load(Save(border));
+
+			Assert.Equal(Color.Pink, loaded.Color);
 		}
 
 		[Fact]

@@ -194,9 +194,9 @@ namespace ChartFX.WinForms.Adornments
 				if (valid)
 					m_colors = m_container.Set(colors, PropertyIndex.ColorsSlot);
 			}
-			// Resetting to null lets BuildBrush and the lazy getters treat the list as absent.
+			// Resetting to an empty list lets ColorFrom and ColorTo fall back to the host's colors.
 			if (reset && !valid)
-				m_colors = m_container.Reset<ColorCollection>(PropertyIndex.ColorsSlot, null);
+				m_colors = m_container.Reset<ColorCollection>(PropertyIndex.ColorsSlot, new ColorCollection());
 
 			valid = false;
 			if (m_container.ShouldSerialize(reader, PropertyIndex.PositionSlot))

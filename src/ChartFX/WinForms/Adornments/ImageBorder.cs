@@ -1096,7 +1096,7 @@ namespace ChartFX.WinForms.Adornments
 			
             set
             {
-                painter_.SetExternalColor(value);
+                painter_.SetExternalColor(pm_.Set(value, PropertyIndexes.ColorIndex));
                 if (host_ != null)
                     host_.OnAdornmentDirty(false, false);
             }
