@@ -66,6 +66,11 @@ namespace Adornments.Tests
 			Assert.Equal(Color.Green, host.BackColor);
 			Bitmap bitmap = Canvas.Paint(40, 30, gx => background.Draw(gx, Area, Color.White));
 			Assert.Equal(Color.Orange.ToArgb(), bitmap.Argb(20, 15));
+
+			// Once detached it fills with its own colour again.
+			((IAdornment)background).Host = null;
+			bitmap = Canvas.Paint(40, 30, gx => background.Draw(gx, Area, Color.White));
+			Assert.Equal(Color.Green.ToArgb(), bitmap.Argb(20, 15));
 		}
 
 		[Fact]

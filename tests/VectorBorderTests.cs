@@ -48,11 +48,12 @@ namespace Adornments.Tests
 			return bitmap;
 		}
 
-		private static void Draw(IAdornment border, AdornmentItem item, Bitmap bitmap, Rectangle r, AdornmentInfo info)
+		private static Rectangle Draw(IAdornment border, AdornmentItem item, Bitmap bitmap, Rectangle r, AdornmentInfo info)
 		{
 			PaintInfo paintInfo = new PaintInfo();
 			using (GraphicsEx gx = GraphicsEx.FromImage(bitmap))
 				border.Draw(item, gx, ref r, ref info, ref paintInfo);
+			return r;
 		}
 
 		private static Rectangle Layout(IAdornment border, AdornmentItem item, int dock = 0)
@@ -135,6 +136,9 @@ namespace Adornments.Tests
 
 			Assert.Equal(new Rectangle(16, 16, 88, 68), Layout(border, AdornmentItem.Border));
 			Assert.Equal(new Rectangle(11, 11, 98, 78), Layout(border, AdornmentItem.InternalRectBorder));
+			// Drawing hands on the same area as the layout.
+			using (Bitmap bitmap = Blank())
+				Assert.Equal(new Rectangle(16, 16, 88, 68), Draw(border, AdornmentItem.Border, bitmap, new Rectangle(10, 10, 100, 80), new AdornmentInfo()));
 			Assert.Equal(new Rectangle(11, 11, 98, 78), Layout(border, AdornmentItem.InternalBorder, 1));
 		}
 

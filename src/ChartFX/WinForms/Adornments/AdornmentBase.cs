@@ -56,7 +56,7 @@ namespace ChartFX.WinForms.Adornments
             Color color;
             if (!string.IsNullOrEmpty(text))
             {
-                // Accepts "R,G,B" with alpha 0, or "A,R,G,B". Any other count gives Color.Empty,
+                // Accepts "R,G,B" as opaque, or "A,R,G,B". Any other count gives Color.Empty,
                 // which CreateDescriptor treats as "no back colour".
                 string[] strArray = text.Split(new char[] { ',' });
 
@@ -65,9 +65,8 @@ namespace ChartFX.WinForms.Adornments
 
                 if (strArray.Length == 3)
                 {
-                    // A three-part colour gets alpha 0, so "255,0,0" parses as fully transparent
-                    // red.
-                    number = 0;
+                    // A three-part colour is opaque, so "255,0,0" parses as solid red.
+                    number = 255;
                     array_index = 0;
                 }
                 else if (strArray.Length != 4)

@@ -148,8 +148,8 @@ namespace ChartFX.WinForms.Adornments {
 			set {
 				host = value;
 				// An empty color is not pushed, so attaching a host with no color set leaves the
-				// host's own background alone.
-				if (solidColor.IsEmpty == false)
+				// host's own background alone; detaching (a null host) pushes nothing.
+				if (host != null && solidColor.IsEmpty == false)
 					host.SetBackColor(solidColor);
 			}
 		}

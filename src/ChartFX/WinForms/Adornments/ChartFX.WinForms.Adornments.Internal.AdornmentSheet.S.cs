@@ -52,7 +52,7 @@ namespace ChartFX.WinForms.Adornments
 				// filled with empty rectangles, and any target below the current position or at or
 				// past the count is rejected.
 				int target = reader.a();
-				if (Math.Max(target, index) >= count)
+				if (target < index || target >= count)
 				{
 					throw new FormatException();
 				}
@@ -185,7 +185,9 @@ namespace ChartFX.WinForms.Adornments
 				int length = 200;
 				if ((edge & BorderEdge.h) != 0)
 				{
-					size.Width = 200;
+					// 200 pixels, widened to a whole number of tiles: a 4-pixel tile keeps 200
+					// and a 30-pixel tile gives 210.
+					size.Width = length + (tileSize.Width - length % tileSize.Width) % tileSize.Width;
 				}
 				else if ((edge & BorderEdge.d) != 0)
 				{

@@ -496,8 +496,8 @@ namespace ChartFX.WinForms.Adornments
             { off = pt_.TextBounds.Top;
                 size = pt_.TextBounds.Height; }
             else
-            { off = pt_.TextBounds.Left;
-                size = pt_.TextBounds.Width; }
+            { off = pt_.MarginBounds.Left;
+                size = pt_.MarginBounds.Width; }
         }
         
 
@@ -607,9 +607,9 @@ namespace ChartFX.WinForms.Adornments
             rBack = painter_.AdjustForShadows(ref r, ref pt_.LabelBounds);
             if (!ai.bNoBack)
             {
-                // With the same background adornment the fill is painted once. Otherwise a partly
-                // transparent colour paints the item's own background first, and any non-zero
-                // alpha then paints the shared one on top.
+                // With the same background adornment the fill is painted once. Otherwise a colour
+                // that is not opaque paints the shared background first, and any non-zero alpha
+                // then paints the item's own background on top.
                 if (ai.adornmentBack == pi.adornmentBack)
                 {
                     AdornmentUtils.PaintBackground(ref pi, ref rBack, pi.adornmentBack, ai.clrBack);
@@ -617,9 +617,9 @@ namespace ChartFX.WinForms.Adornments
                 else
                 {
                     if (ai.clrBack.A != 255)
-                        AdornmentUtils.PaintBackground(ref pi, ref rBack, ai.adornmentBack, ai.clrBack);
-                    if (ai.clrBack.A != 0)
                         AdornmentUtils.PaintBackground(ref pi, ref rBack, pi.adornmentBack, ai.clrBack);
+                    if (ai.clrBack.A != 0)
+                        AdornmentUtils.PaintBackground(ref pi, ref rBack, ai.adornmentBack, ai.clrBack);
                 }
             }
 
@@ -704,8 +704,7 @@ namespace ChartFX.WinForms.Adornments
             Point ptTarget = rSeg.Location;
 
             // For metafile output each row is first drawn into a bitmap and then placed as one
-            // image, with coordinates relative to that bitmap. The bitmap is not disposed after it
-            // is drawn.
+            // image, with coordinates relative to that bitmap. The bitmap is disposed once placed.
             if ((pi.paintBar & PaintBar.Metafile) != 0)
             {
                 nRowHeight = Math.Max(Math.Max(szFirst.Height, szMiddle.Height), szLast.Height);
@@ -753,6 +752,7 @@ namespace ChartFX.WinForms.Adornments
                     ptTarget.Y -= nRowHeight;
                 gxTarget.DrawImage(bmp, ptTarget.X, ptTarget.Y);
                 ((IDisposable)pi.gx).Dispose();
+                bmp.Dispose();
                 pi.gx = gxTarget;
             }
         }
@@ -791,6 +791,7 @@ namespace ChartFX.WinForms.Adornments
                 {
                     gxTarget.DrawImage(bmp, ptTarget.X, ptTarget.Y);
                     ((IDisposable)pi.gx).Dispose();
+                    bmp.Dispose();
                     pi.gx = gxTarget;
                 }
             }

@@ -60,13 +60,13 @@ namespace ChartFX.WinForms.Adornments
             }
             else
             {
-                // Only sides with a non-zero BorderBounds component get a frame. Right and Bottom
-                // here are the x-plus-width and y-plus-height of that rectangle.
+                // Only sides with a non-zero BorderBounds component get a frame. The rectangle
+                // holds the four margins, so Width is the right one and Height the bottom one.
                 if (this.BorderBounds.Left != 0)
                 {
                     this.LoadEdge(BorderEdge.ao);
                 }
-                if (this.BorderBounds.Right != 0)
+                if (this.BorderBounds.Width != 0)
                 {
                     this.LoadEdge(BorderEdge.ap);
                 }
@@ -74,7 +74,7 @@ namespace ChartFX.WinForms.Adornments
                 {
                     this.LoadEdge(BorderEdge.am);
                 }
-                if (this.BorderBounds.Bottom != 0)
+                if (this.BorderBounds.Height != 0)
                 {
                     this.LoadEdge(BorderEdge.ar);
                 }

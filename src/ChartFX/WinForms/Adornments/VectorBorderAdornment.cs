@@ -234,8 +234,8 @@ namespace ChartFX.WinForms.Adornments
 		{
 			string marginKey = string.Empty;
 			DataTemplate dataTemplate = this.dataTemplate;
-			// Border keeps the main template and an empty margin key; the internal items switch to
-			// sub-templates from its resources.
+			// Border keeps the main template; the internal items switch to sub-templates from its
+			// resources.
 			GetTemplateFor(adornmentItem, ref marginKey, ref dataTemplate);
 
 			// The sub-template resource may be missing, in which case dataTemplate is null here
@@ -372,6 +372,9 @@ namespace ChartFX.WinForms.Adornments
 		{
 			switch (adornmentItem)
 			{
+			case AdornmentItem.Border:
+				marginKey = "plotMargin";
+				break;
 			case AdornmentItem.InternalRectBorder:
 				marginKey = "internalRectMargin";
 				template = this.dataTemplate.Resources["internalRect"] as DataTemplate;
