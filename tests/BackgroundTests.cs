@@ -202,7 +202,7 @@ namespace Adornments.Tests
 			ImageBackground background = new ImageBackground(Halves());
 			background.Mode = ImageMode.Watermark;
 			background.BackColor = Color.White;
-			((IAdornment)background).Host = new TestHost();
+			// No host: its own back colour is all it needs.
 			Bitmap bitmap = Canvas.Paint(40, 30, gx => background.Draw(gx, Area, Color.White));
 
 			AssertNear(Color.FromArgb(255, 153, 153), bitmap.GetPixel(17, 12));

@@ -211,8 +211,8 @@ namespace ChartFX.WinForms.Adornments
         {
             Color c;
             // An empty color in the adornment info means the host's background element color is
-            // used instead.
-            if (ai2.clrBack.IsEmpty)
+            // used instead, when there is a host.
+            if (ai2.clrBack.IsEmpty && ai2.host != null)
             {
                 c = ai2.host.GetElementColor(AdornmentElementColor.Background);
             }
