@@ -42,10 +42,10 @@ namespace ChartFX.WinForms.Adornments
 
         internal static Rectangle ReadRectangle(PropertyReader reader)
         {
-            int left = reader.a();
-            int top = reader.a();
-            int right = reader.a();
-            int bottom = reader.a();
+            int left = reader.ReadInt32();
+            int top = reader.ReadInt32();
+            int right = reader.ReadInt32();
+            int bottom = reader.ReadInt32();
             // The four values are passed to the Rectangle constructor as x, y, width and height,
             // so the third and fourth values land in Width and Height.
             return new Rectangle(left, top, right, bottom);
@@ -95,7 +95,7 @@ namespace ChartFX.WinForms.Adornments
 
         internal static Color ReadColor(PropertyReader reader)
         {
-            return ParseColor(reader.b());
+            return ParseColor(reader.ReadString());
         }
 
         internal static AdornmentElement[] ReadElements(PropertyReader reader)
@@ -104,7 +104,7 @@ namespace ChartFX.WinForms.Adornments
             int array_index = 0;
             // A count of zero returns null rather than an empty array, so callers must allow a
             // null Elements or GradientElements.
-            int count = reader.a();
+            int count = reader.ReadInt32();
             if (count != 0)
             {
                 result = new AdornmentElement[count];
@@ -113,11 +113,11 @@ namespace ChartFX.WinForms.Adornments
             // Each element takes five consecutive integer reads: the kind, then four values.
             while (array_index < count)
             {
-                result[array_index].e = (ElementKind)reader.a();
-                result[array_index].a = reader.a();
-                result[array_index].b = reader.a();
-                result[array_index].c = reader.a();
-                result[array_index].d = reader.a();
+                result[array_index].Kind = (ElementKind)reader.ReadInt32();
+                result[array_index].X = reader.ReadInt32();
+                result[array_index].Y = reader.ReadInt32();
+                result[array_index].Cx = reader.ReadInt32();
+                result[array_index].Cy = reader.ReadInt32();
                 array_index++;
             }
             return result;
@@ -125,7 +125,7 @@ namespace ChartFX.WinForms.Adornments
 
         private static Enum ReadEnum(PropertyReader reader, Type enumType)
         {
-            string text = reader.b();
+            string text = reader.ReadString();
             // Parsing ignores case. An unknown name throws, and that aborts the whole load.
             return (Enum)Enum.Parse(enumType, text, true);
         }
@@ -143,9 +143,9 @@ namespace ChartFX.WinForms.Adornments
             }
             if (fileName == null)
             {
-                fileName = reader.a(null, baseName, ".txt", p.c);
+                fileName = reader.BuildName(null, baseName, ".txt", NameCase.AsGiven);
             }
-            if (!reader.c(fileName))
+            if (!reader.OpenText(fileName))
             {
                 return;
             }
@@ -156,7 +156,7 @@ namespace ChartFX.WinForms.Adornments
             }
             if ((this.Flags & PainterFlags.BorderColor) != 0)
             {
-                string text = reader.b();
+                string text = reader.ReadString();
                 // A comma marks an explicit colour. Otherwise the text is taken as an
                 // AdornmentElementColor name.
                 if (text.IndexOf(',') != -1)
@@ -168,22 +168,22 @@ namespace ChartFX.WinForms.Adornments
                     this.ElementColor = (AdornmentElementColor)Enum.Parse(typeof(AdornmentElementColor), text, true);
                 }
             }
-            this.Tag = reader.b();
-            this.Name = reader.b();
+            this.Tag = reader.ReadString();
+            this.Name = reader.ReadString();
             this.ContentBounds = ReadRectangle(reader);
             this.PaddingBounds = ReadRectangle(reader);
             this.LabelBounds = ReadRectangle(reader);
             this.BorderBounds = ReadRectangle(reader);
             this.TextBounds = ReadRectangle(reader);
-            this.ScaleFactor = reader.a();
+            this.ScaleFactor = reader.ReadInt32();
             this.MarginBounds = ReadRectangle(reader);
-            this.Thickness = reader.a();
+            this.Thickness = reader.ReadInt32();
             this.InnerBounds = ReadRectangle(reader);
             this.OuterBounds = ReadRectangle(reader);
             this.Elements = ReadElements(reader);
             this.ShadowBounds = ReadRectangle(reader);
             // A layer count of zero leaves Layers null.
-            int count = reader.a();
+            int count = reader.ReadInt32();
             if (count != 0)
             {
                 this.Layers = new TitleAdornment[count];
@@ -204,7 +204,7 @@ namespace ChartFX.WinForms.Adornments
             // Subclass data comes after all the base fields. It is read before the section is
             // closed.
             this.ReadHeader(reader);
-            reader.c();
+            reader.CloseText();
         }
 
         protected virtual void ReadHeader(PropertyReader reader)
@@ -220,14 +220,14 @@ namespace ChartFX.WinForms.Adornments
         {
             PainterFlags result = 0;
             value = null;
-            if (reader.c(fileName))
+            if (reader.OpenText(fileName))
             {
                 result = (PainterFlags)ReadEnum(reader, typeof(PainterFlags));
                 if ((result & PainterFlags.InternalRectObj) != 0)
                 {
-                    reader.b();
+                    reader.ReadString();
                 }
-                reader.c();
+                reader.CloseText();
             }
             return result;
         }

@@ -17,7 +17,7 @@ namespace ChartFX.WinForms.Adornments
 		/// <summary>
 		/// The frame's own colour from its layout; the external colour when none is set.
 		/// </summary>
-		internal Color c;
+		internal Color FrameColor;
 		internal Color ExternalColor;
 		internal IAdornmentHost Host;
 		internal IAdornment InnerAdornment;
@@ -29,7 +29,7 @@ namespace ChartFX.WinForms.Adornments
 
 		internal Color GetExternalColor()
 		{
-			return ExternalColor.IsEmpty ? c : ExternalColor;
+			return ExternalColor.IsEmpty ? FrameColor : ExternalColor;
 		}
 
 		internal void SetExternalColor(Color color)
@@ -139,10 +139,10 @@ namespace ChartFX.WinForms.Adornments
 			for (int n = 0; n < elements.Length; n++)
 			{
 				AdornmentElement e = elements[n];
-				if (e.e == ElementKind.Inset)
-					rects[n] = Rectangle.FromLTRB(r.Left + e.a, r.Top + e.b, r.Right - e.c, r.Bottom - e.d);
+				if (e.Kind == ElementKind.Inset)
+					rects[n] = Rectangle.FromLTRB(r.Left + e.X, r.Top + e.Y, r.Right - e.Cx, r.Bottom - e.Cy);
 				else
-					rects[n] = new Rectangle(r.X + e.a, r.Y + e.b, e.c, e.d);
+					rects[n] = new Rectangle(r.X + e.X, r.Y + e.Y, e.Cx, e.Cy);
 			}
 			return rects;
 		}

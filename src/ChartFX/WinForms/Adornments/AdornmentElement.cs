@@ -5,10 +5,10 @@ namespace ChartFX.WinForms.Adornments
 	/// </summary>
 	internal struct AdornmentElement
 	{
-		internal int a;
-		internal int b;
-		internal int c;
-		internal int d;
-		internal ElementKind e;
+		internal int X;
+		internal int Y;
+		internal int Cx;
+		internal int Cy;
+		internal ElementKind Kind;
 	}
 }

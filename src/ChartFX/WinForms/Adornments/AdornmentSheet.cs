@@ -29,7 +29,7 @@ namespace ChartFX.WinForms.Adornments
 
 		public static Rectangle[] ReadBounds(PropertyReader reader)
 		{
-			int count = reader.a();
+			int count = reader.ReadInt32();
 			// A count of -1 means no stored bounds, and Load then returns null instead of a sheet.
 			if (count == -1)
 			{
@@ -40,7 +40,7 @@ namespace ChartFX.WinForms.Adornments
 				throw new FormatException();
 			}
 			Rectangle[] result = new Rectangle[count];
-			int entries = reader.a();
+			int entries = reader.ReadInt32();
 			if (entries < 0 || entries > count)
 			{
 				throw new FormatException();
@@ -51,7 +51,7 @@ namespace ChartFX.WinForms.Adornments
 				// Slots must be written in ascending order; skipped slots before the target are
 				// filled with empty rectangles, and any target below the current position or at or
 				// past the count is rejected.
-				int target = reader.a();
+				int target = reader.ReadInt32();
 				if (target < index || target >= count)
 				{
 					throw new FormatException();
@@ -61,10 +61,10 @@ namespace ChartFX.WinForms.Adornments
 					result[index] = Rectangle.Empty;
 					index++;
 				}
-				int x = reader.a();
-				int y = reader.a();
-				int width = reader.a();
-				int height = reader.a();
+				int x = reader.ReadInt32();
+				int y = reader.ReadInt32();
+				int width = reader.ReadInt32();
+				int height = reader.ReadInt32();
 				result[index++] = new Rectangle(x, y, width, height);
 			}
 			return result;
@@ -124,7 +124,7 @@ namespace ChartFX.WinForms.Adornments
 				{
 					bitmap = frameImages[index];
 				}
-				else if ((edge & BorderEdge.i) != 0)
+				else if ((edge & BorderEdge.Overlay) != 0)
 				{
 					bitmap = overlayImage;
 				}
@@ -183,13 +183,13 @@ namespace ChartFX.WinForms.Adornments
 			if (stretch)
 			{
 				int length = 200;
-				if ((edge & BorderEdge.h) != 0)
+				if ((edge & BorderEdge.Horizontal) != 0)
 				{
 					// 200 pixels, widened to a whole number of tiles: a 4-pixel tile keeps 200
 					// and a 30-pixel tile gives 210.
 					size.Width = length + (tileSize.Width - length % tileSize.Width) % tileSize.Width;
 				}
-				else if ((edge & BorderEdge.d) != 0)
+				else if ((edge & BorderEdge.Vertical) != 0)
 				{
 					// Rounds the strip height up to a whole number of tiles past 200; a 30-pixel
 					// tile gives 200 + 30 - 20 = 210, and a 40-pixel tile gives 240.
@@ -202,7 +202,7 @@ namespace ChartFX.WinForms.Adornments
 				}
 			}
 			Bitmap bitmap = new Bitmap(size.Width, size.Height);
-			CopyTiles(frame.Image, frame.Bounds, bitmap, (edge & BorderEdge.h) != 0);
+			CopyTiles(frame.Image, frame.Bounds, bitmap, (edge & BorderEdge.Horizontal) != 0);
 			if (frameImages == null)
 			{
 				frameImages = new Bitmap[bounds.Length];

@@ -2,15 +2,16 @@ namespace ChartFX.WinForms.Adornments
 {
 	/// <summary>
 	/// A piece of a skin. The low five bits are its slot in the sheets (slot 0 holds no piece) and
-	/// the bits above say how it is drawn: h a horizontal strip, d a vertical one, i a piece of
-	/// slots 15 to 22, cut from the overlay image, Right and Bottom a piece on that side. The sides
-	/// Left, Top, Right, Bottom and Title have no slot: each is measured from its two end caps.
+	/// the bits above say how it is drawn: Horizontal a horizontal strip, Vertical a vertical one,
+	/// Overlay a piece of slots 15 to 22, cut from the overlay image, Right and Bottom a piece on
+	/// that side. The sides Left, Top, Right, Bottom and Title have no slot: each is measured from
+	/// its two end caps.
 	/// </summary>
 	internal enum BorderEdge
 	{
-		h = 0x20,
-		d = 0x40,
-		i = 0x80,
+		Horizontal = 0x20,
+		Vertical = 0x40,
+		Overlay = 0x80,
 		Right = 0x100,
 		Bottom = 0x200,
 		Left = 0x400,
@@ -20,32 +21,31 @@ namespace ChartFX.WinForms.Adornments
 		BottomSide = Bottom,
 
 		OuterTopLeft = 1,
-		OuterTop = 2 | h,
+		OuterTop = 2 | Horizontal,
 		OuterTopRight = 3 | Right,
-		OuterLeft = 4 | d,
-		OuterRight = 5 | d | Right,
+		OuterLeft = 4 | Vertical,
+		OuterRight = 5 | Vertical | Right,
 		OuterBottomLeft = 6 | Bottom,
-		OuterBottom = 7 | h | Bottom,
+		OuterBottom = 7 | Horizontal | Bottom,
 		OuterBottomRight = 8 | Right | Bottom,
 		InnerVerticalTop = 9,
-		InnerVertical = 10 | d,
+		InnerVertical = 10 | Vertical,
 		InnerVerticalBottom = 11 | Bottom,
 		InnerHorizontalLeft = 12,
-		InnerHorizontal = 13 | h,
+		InnerHorizontal = 13 | Horizontal,
 		InnerHorizontalRight = 14 | Right,
-		InnerTopLeft = 15 | i,
-		InnerTop = 16 | i | h,
-		InnerTopRight = 17 | i | Right,
-		InnerLeft = 18 | i | d,
-		InnerRight = 19 | i | d | Right,
-		InnerBottomLeft = 20 | i | Bottom,
-		InnerBottom = 21 | i | h | Bottom,
-		InnerBottomRight = 22 | i | Right | Bottom,
+		InnerTopLeft = 15 | Overlay,
+		InnerTop = 16 | Overlay | Horizontal,
+		InnerTopRight = 17 | Overlay | Right,
+		InnerLeft = 18 | Overlay | Vertical,
+		InnerRight = 19 | Overlay | Vertical | Right,
+		InnerBottomLeft = 20 | Overlay | Bottom,
+		InnerBottom = 21 | Overlay | Horizontal | Bottom,
+		InnerBottomRight = 22 | Overlay | Right | Bottom,
 		TitleStart = 23,
 		TitleEnd = 24,
 
-		// The outer corners are also the sides' end caps and the corners the external colour
-		// fills; the outer sides are the strips LoadEdge builds; k is the first slot extracted.
+		// The outer corners are also the sides' end caps and the corners the external colour fills.
 		TopLeft = OuterTopLeft,
 		TopRight = OuterTopRight,
 		BottomLeft = OuterBottomLeft,
@@ -53,11 +53,6 @@ namespace ChartFX.WinForms.Adornments
 		TopLeftCap = OuterTopLeft,
 		TopRightCap = OuterTopRight,
 		BottomLeftCap = OuterBottomLeft,
-		BottomRightCap = OuterBottomRight,
-		ao = OuterLeft,
-		ap = OuterRight,
-		am = OuterTop,
-		ar = OuterBottom,
-		k = OuterTopLeft
+		BottomRightCap = OuterBottomRight
 	}
 }

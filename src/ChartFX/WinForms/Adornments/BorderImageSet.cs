@@ -14,8 +14,8 @@ namespace ChartFX.WinForms.Adornments
 
         public BorderImageSet(PropertyReader reader, string suffix)
         {
-            this.BorderImage = (Bitmap)reader.b(string.Format("ImgBorder{0}.bmp", suffix));
-            this.MaskImage = (Bitmap)reader.b(string.Format("ImgMask{0}.bmp", suffix));
+            this.BorderImage = (Bitmap)reader.ReadImage(string.Format("ImgBorder{0}.bmp", suffix));
+            this.MaskImage = (Bitmap)reader.ReadImage(string.Format("ImgMask{0}.bmp", suffix));
             // Black is keyed out so the mask has the same transparency as the other masks.
             this.MaskImage.MakeTransparent(Color.Black);
             this.Regions = AdornmentSheet.ReadBounds(reader);

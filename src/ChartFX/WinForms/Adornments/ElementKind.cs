@@ -1,8 +1,8 @@
 namespace ChartFX.WinForms.Adornments
 {
 	/// <summary>
-	/// How an <see cref="AdornmentElement"/> places its rectangle in a frame: Inset takes a, b, c
-	/// and d off the frame's left, top, right and bottom; Offset puts a c by d rectangle at a, b
+	/// How an <see cref="AdornmentElement"/> places its rectangle in a frame: Inset takes X, Y, Cx
+	/// and Cy off the frame's left, top, right and bottom; Offset puts a Cx by Cy rectangle at X, Y
 	/// from the frame's top left.
 	/// </summary>
 	internal enum ElementKind

@@ -5,8 +5,8 @@ using System.Globalization;
 namespace ChartFX.WinForms.Adornments
 {
 	/// <summary>
-	/// Reads a skin's resource set. A text entry holds one value a line, read in order from c(name)
-	/// to c(); an image entry is read whole by b(name).
+	/// Reads a skin's resource set. A text entry holds one value a line, read in order from
+	/// OpenText(name) to CloseText(); an image entry is read whole by ReadImage(name).
 	/// </summary>
 	internal abstract class PropertyReader : IDisposable
 	{
@@ -18,9 +18,9 @@ namespace ChartFX.WinForms.Adornments
 		/// </summary>
 		protected abstract string ReadText(string name);
 
-		public abstract Image b(string name);
+		public abstract Image ReadImage(string name);
 
-		public bool c(string name)
+		public bool OpenText(string name)
 		{
 			string text = ReadText(name);
 			if (text == null)
@@ -30,31 +30,31 @@ namespace ChartFX.WinForms.Adornments
 			return true;
 		}
 
-		public int a()
+		public int ReadInt32()
 		{
-			return int.Parse(b(), CultureInfo.InvariantCulture);
+			return int.Parse(ReadString(), CultureInfo.InvariantCulture);
 		}
 
-		public string b()
+		public string ReadString()
 		{
 			return lines[next++].Trim();
 		}
 
-		public void c()
+		public void CloseText()
 		{
 			lines = null;
 		}
 
-		public string a(string folder, string baseName, string extension, p letterCase)
+		public string BuildName(string folder, string baseName, string extension, NameCase letterCase)
 		{
 			string name = baseName + extension;
 			if (folder != null)
 				name = folder + "." + name;
 			switch (letterCase)
 			{
-				case p.a:
+				case NameCase.Lower:
 					return name.ToLowerInvariant();
-				case p.b:
+				case NameCase.Upper:
 					return name.ToUpperInvariant();
 			}
 			return name;
@@ -62,7 +62,7 @@ namespace ChartFX.WinForms.Adornments
 
 		public void Dispose()
 		{
-			c();
+			CloseText();
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace ChartFX.WinForms.Adornments
 		/// An embedded bitmap is copied, as GDI+ reads the stream a bitmap is made from for as
 		/// long as the bitmap lives.
 		/// </summary>
-		public override Image b(string name)
+		public override Image ReadImage(string name)
 		{
 			if (entries != null)
 				return (Image)entries[name];

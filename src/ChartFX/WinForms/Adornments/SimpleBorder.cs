@@ -8,7 +8,7 @@ using ns = ChartFX.WinForms;
 using SysaVo.WinForms;
 using SysaVo.WinForms.Internal;
 namespace ChartFX.WinForms.Adornments {
-	[TypeConverter(typeof(t))]
+	[TypeConverter(typeof(SimpleBorderConverter))]
 	public sealed class SimpleBorder : MarshalByRefObject, IPropertyManagerContainer, IAdornment, IDisposable, IBorderAdornmentPainter, IBorderAdornment, IPersistable {
 		#region Instance Fields
 		private SimpleBorderType	x_nType;

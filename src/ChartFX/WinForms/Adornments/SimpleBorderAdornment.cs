@@ -51,8 +51,8 @@ namespace ChartFX.WinForms.Adornments
             }
             if ((this.Flags & PainterFlags.ExtractBitmaps) != 0)
             {
-                // Walks every edge value from k up to but not including 26.
-                for (BorderEdge edge = BorderEdge.k; (int)edge < EdgeLimit; edge++)
+                // Walks every edge value from OuterTopLeft up to but not including 26.
+                for (BorderEdge edge = BorderEdge.OuterTopLeft; (int)edge < EdgeLimit; edge++)
                 {
                     this.BorderPainter.LoadFrame(edge, false);
                     this.MaskPainter.LoadFrame(edge, false);
@@ -64,19 +64,19 @@ namespace ChartFX.WinForms.Adornments
                 // holds the four margins, so Width is the right one and Height the bottom one.
                 if (this.BorderBounds.Left != 0)
                 {
-                    this.LoadEdge(BorderEdge.ao);
+                    this.LoadEdge(BorderEdge.OuterLeft);
                 }
                 if (this.BorderBounds.Width != 0)
                 {
-                    this.LoadEdge(BorderEdge.ap);
+                    this.LoadEdge(BorderEdge.OuterRight);
                 }
                 if (this.BorderBounds.Top != 0)
                 {
-                    this.LoadEdge(BorderEdge.am);
+                    this.LoadEdge(BorderEdge.OuterTop);
                 }
                 if (this.BorderBounds.Height != 0)
                 {
-                    this.LoadEdge(BorderEdge.ar);
+                    this.LoadEdge(BorderEdge.OuterBottom);
                 }
             }
         }
@@ -94,8 +94,8 @@ namespace ChartFX.WinForms.Adornments
 
         protected override void ReadHeader(PropertyReader reader)
         {
-            Bitmap bitmap = (Bitmap)reader.b("ImgBorder.bmp");
-            Bitmap bitmap2 = (Bitmap)reader.b("ImgMask.bmp");
+            Bitmap bitmap = (Bitmap)reader.ReadImage("ImgBorder.bmp");
+            Bitmap bitmap2 = (Bitmap)reader.ReadImage("ImgMask.bmp");
             // Black pixels in the mask become transparent, so only non-black areas shade.
             bitmap2.MakeTransparent(Color.Black);
             this.BorderPainter = AdornmentSheet.Load(reader, bitmap);
@@ -116,11 +116,11 @@ namespace ChartFX.WinForms.Adornments
         {
             PropertyReader reader = new ResourceSource("Res.", "Stock");
             // If Stock.txt is absent, the previous stock sets stay as they were, possibly null.
-            if (reader.c("Stock.txt"))
+            if (reader.OpenText("Stock.txt"))
             {
                 roundStock = new BorderImageSet(reader, "Round");
                 squareStock = new BorderImageSet(reader, "Square");
-                reader.c();
+                reader.CloseText();
             }
             reader.Dispose();
         }
@@ -139,7 +139,7 @@ namespace ChartFX.WinForms.Adornments
             AdornmentDescriptor descriptor = new TiledImagePainter(this);
             if (this.BackColor.IsEmpty == false)
             {
-                descriptor.c = this.BackColor;
+                descriptor.FrameColor = this.BackColor;
             }
             return descriptor;
         }

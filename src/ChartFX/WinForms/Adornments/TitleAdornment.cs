@@ -18,7 +18,7 @@ namespace ChartFX.WinForms.Adornments
         /// </summary>
         public TitleAdornment(PropertyReader reader)
         {
-            this.titleStyle = reader.a();
+            this.titleStyle = reader.ReadInt32();
             titleMargin = AdornmentBase.ReadRectangle(reader);
         }
 

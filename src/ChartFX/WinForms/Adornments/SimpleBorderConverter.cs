@@ -8,7 +8,7 @@ namespace ChartFX.WinForms.Adornments
 	/// <summary>
 	/// SimpleBorder's converter: a designer recreates it from its type.
 	/// </summary>
-	internal sealed class t : InstanceDescriptorConverter
+	internal sealed class SimpleBorderConverter : InstanceDescriptorConverter
 	{
 		protected override InstanceDescriptor CreateDescriptor(object value)
 		{
