@@ -58,31 +58,31 @@ namespace ChartFX.WinForms.Adornments
             {
                 // Accepts "R,G,B" as opaque, or "A,R,G,B". Any other count gives Color.Empty,
                 // which CreateDescriptor treats as "no back colour".
-                string[] strArray = text.Split(new char[] { ',' });
+                string[] parts = text.Split(new char[] { ',' });
 
-                int number;
-                int array_index = 0;
+                int alpha;
+                int index = 0;
 
-                if (strArray.Length == 3)
+                if (parts.Length == 3)
                 {
                     // A three-part colour is opaque, so "255,0,0" parses as solid red.
-                    number = 255;
-                    array_index = 0;
+                    alpha = 255;
+                    index = 0;
                 }
-                else if (strArray.Length != 4)
+                else if (parts.Length != 4)
                 {
                     return Color.Empty;
                 }
                 else
                 {
-                    number = int.Parse(strArray[0]);
-                    array_index = 1;
+                    alpha = int.Parse(parts[0]);
+                    index = 1;
                 }
 
-                int red = int.Parse(strArray[array_index++]);
-                int green = int.Parse(strArray[array_index++]);
-                int blue = int.Parse(strArray[array_index++]);
-                color = Color.FromArgb(number, red, green, blue);
+                int red = int.Parse(parts[index++]);
+                int green = int.Parse(parts[index++]);
+                int blue = int.Parse(parts[index++]);
+                color = Color.FromArgb(alpha, red, green, blue);
             }
             else
             {
@@ -101,7 +101,7 @@ namespace ChartFX.WinForms.Adornments
         internal static AdornmentElement[] ReadElements(PropertyReader reader)
         {
             AdornmentElement[] result;
-            int array_index = 0;
+            int index = 0;
             // A count of zero returns null rather than an empty array, so callers must allow a
             // null Elements or GradientElements.
             int count = reader.ReadInt32();
@@ -111,14 +111,14 @@ namespace ChartFX.WinForms.Adornments
             }
             else result = null;
             // Each element takes five consecutive integer reads: the kind, then four values.
-            while (array_index < count)
+            while (index < count)
             {
-                result[array_index].Kind = (ElementKind)reader.ReadInt32();
-                result[array_index].X = reader.ReadInt32();
-                result[array_index].Y = reader.ReadInt32();
-                result[array_index].Cx = reader.ReadInt32();
-                result[array_index].Cy = reader.ReadInt32();
-                array_index++;
+                result[index].Kind = (ElementKind)reader.ReadInt32();
+                result[index].X = reader.ReadInt32();
+                result[index].Y = reader.ReadInt32();
+                result[index].Cx = reader.ReadInt32();
+                result[index].Cy = reader.ReadInt32();
+                index++;
             }
             return result;
         }

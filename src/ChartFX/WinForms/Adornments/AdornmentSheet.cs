@@ -90,11 +90,10 @@ namespace ChartFX.WinForms.Adornments
 
 		public void MergeFrom(BorderImageSet imageSet, bool useMask)
 		{
-			Rectangle[] array = new Rectangle[23];
-			Array.Copy(bounds, 0, array, 0, bounds.Length);
+			Rectangle[] merged = new Rectangle[23];
+			Array.Copy(bounds, 0, merged, 0, bounds.Length);
 			// Border image set regions always start at slot 15, after the sheet's own pieces.
-			Array.Copy(imageSet.Regions, 0, array, 15, imageSet.Regions.Length);
-			AdornmentSheet sheet = this;
+			Array.Copy(imageSet.Regions, 0, merged, 15, imageSet.Regions.Length);
 			Bitmap value;
 			if (!useMask)
 			{
@@ -104,8 +103,8 @@ namespace ChartFX.WinForms.Adornments
 			{
 				value = imageSet.MaskImage;
 			}
-			sheet.overlayImage = value;
-			bounds = array;
+			overlayImage = value;
+			bounds = merged;
 		}
 
 		public SpriteFrame this[BorderEdge edge]

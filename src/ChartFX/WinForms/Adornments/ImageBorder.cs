@@ -570,7 +570,7 @@ namespace ChartFX.WinForms.Adornments
                     Color c1 = painter_.ExternalColor.IsEmpty ? painter_.Host.GetElementColor(pt_.ElementColor) : painter_.ExternalColor;
                     Color c2 = painter_.Host.GetElementColor(pt_.GradientElementColor);
                     Brush brush = new LinearGradientBrush(rOuter, c1, c2, pt_.GradientMode);
-                    pi.gx.PaintRectangles(brush, (Pen)null, rects);
+                    pi.gx.PaintRectangles(brush, null, rects);
                     brush.Dispose();
                 }
             }
@@ -591,13 +591,13 @@ namespace ChartFX.WinForms.Adornments
                 Brush brush = new SolidBrush(ai.clrExternal);
                 Rectangle content = pt_.ContentBounds;
                 if (content.Top != 0)
-                    gx.PaintRectangle(brush, (Pen)null, new Rectangle(rOuter.Left, rOuter.Top, rOuter.Width, content.Top));
+                    gx.PaintRectangle(brush, null, new Rectangle(rOuter.Left, rOuter.Top, rOuter.Width, content.Top));
                 if (content.Left != 0)
-                    gx.PaintRectangle(brush, (Pen)null, new Rectangle(rOuter.Left, rOuter.Top, content.Left, rOuter.Height));
+                    gx.PaintRectangle(brush, null, new Rectangle(rOuter.Left, rOuter.Top, content.Left, rOuter.Height));
                 if (content.Height != 0)
-                    gx.PaintRectangle(brush, (Pen)null, new Rectangle(rOuter.Left, rOuter.Bottom - content.Height - extraHeight, rOuter.Width, content.Height + extraHeight));
+                    gx.PaintRectangle(brush, null, new Rectangle(rOuter.Left, rOuter.Bottom - content.Height - extraHeight, rOuter.Width, content.Height + extraHeight));
                 if (content.Width != 0)
-                    gx.PaintRectangle(brush, (Pen)null, new Rectangle(rOuter.Right - content.Width - extraWidth, rOuter.Top, content.Width + extraWidth, rOuter.Height));
+                    gx.PaintRectangle(brush, null, new Rectangle(rOuter.Right - content.Width - extraWidth, rOuter.Top, content.Width + extraWidth, rOuter.Height));
                 brush.Dispose();
 
                 if ((pt_.Flags & PainterFlags.ExternalCorners) != 0)
@@ -1062,7 +1062,7 @@ namespace ChartFX.WinForms.Adornments
                 if (rects != null)
                 {
                     Brush brush = new SolidBrush(ai.clrBack);
-                    pi.gx.PaintRectangles(brush, (Pen)null, rects);
+                    pi.gx.PaintRectangles(brush, null, rects);
                     brush.Dispose();
                 }
             }

@@ -35,19 +35,19 @@ namespace ChartFX.WinForms.Adornments
                 // sets.
                 LoadStockImages();
                 this.Flags |= PainterFlags.ExtractMask | PainterFlags.ExtractBitmaps;
-                BorderImageSet sourceBitmap = null;
+                BorderImageSet stockSet = null;
                 if ((this.Flags & PainterFlags.RoundedRectStock) != 0)
                 {
-                    sourceBitmap = roundStock;
+                    stockSet = roundStock;
                 }
                 else
                 {
-                    sourceBitmap = squareStock;
+                    stockSet = squareStock;
                 }
                 // The border sheet takes the stock border image and the mask sheet takes the stock
                 // mask, chosen by the second argument.
-                this.BorderPainter.MergeFrom(sourceBitmap, false);
-                this.MaskPainter.MergeFrom(sourceBitmap, true);
+                this.BorderPainter.MergeFrom(stockSet, false);
+                this.MaskPainter.MergeFrom(stockSet, true);
             }
             if ((this.Flags & PainterFlags.ExtractBitmaps) != 0)
             {
@@ -94,21 +94,21 @@ namespace ChartFX.WinForms.Adornments
 
         protected override void ReadHeader(PropertyReader reader)
         {
-            Bitmap bitmap = (Bitmap)reader.ReadImage("ImgBorder.bmp");
-            Bitmap bitmap2 = (Bitmap)reader.ReadImage("ImgMask.bmp");
+            Bitmap borderImage = (Bitmap)reader.ReadImage("ImgBorder.bmp");
+            Bitmap maskImage = (Bitmap)reader.ReadImage("ImgMask.bmp");
             // Black pixels in the mask become transparent, so only non-black areas shade.
-            bitmap2.MakeTransparent(Color.Black);
-            this.BorderPainter = AdornmentSheet.Load(reader, bitmap);
+            maskImage.MakeTransparent(Color.Black);
+            this.BorderPainter = AdornmentSheet.Load(reader, borderImage);
             if (this.BorderPainter == null)
             {
                 this.BorderPainter = new AdornmentSheet();
             }
-            this.MaskPainter = AdornmentSheet.Load(reader, bitmap2);
+            this.MaskPainter = AdornmentSheet.Load(reader, maskImage);
             if (this.MaskPainter == null)
             {
                 // With no mask data of its own, the mask sheet copies the border sheet's layout
                 // over the mask bitmap.
-                this.MaskPainter = new AdornmentSheet(this.BorderPainter, bitmap2);
+                this.MaskPainter = new AdornmentSheet(this.BorderPainter, maskImage);
             }
         }
 

@@ -28,8 +28,8 @@ namespace ChartFX.WinForms.Adornments
         /// </summary>
         public void DrawEmptyTitle(IAdornmentHost painter)
         {
-            Rectangle d = new Rectangle(0, 0, 0, 0);
-            painter.DrawTitle(null, this.titleStyle, ref d);
+            Rectangle empty = new Rectangle(0, 0, 0, 0);
+            painter.DrawTitle(null, this.titleStyle, ref empty);
         }
 
         public void DrawTitle(IAdornmentHost painter, IGraphicsEx gx, ref Rectangle r)

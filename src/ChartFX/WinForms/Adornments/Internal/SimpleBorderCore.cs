@@ -56,30 +56,30 @@ namespace ChartFX.WinForms.Adornments.Internal
 		internal static void DrawOuterBorder(IGraphicsEx gx, ref Rectangle rect, BorderCoreType edge, BorderCoreFlag flags, Color face,
 							   Color shadow, Color darkShadow, Color highlight, Color light)
 		{
-			Color color, color2;
+			Color topLeft, bottomRight;
 			if ((edge & BorderCoreType.RaisedOuter) == BorderCoreType.RaisedOuter)
 			{
-				color = highlight;
-				color2 = darkShadow;
+				topLeft = highlight;
+				bottomRight = darkShadow;
 			}
 			else if ((edge & BorderCoreType.SunkenOuter) == BorderCoreType.SunkenOuter)
 			{
-				color = shadow;
-				color2 = highlight;
+				topLeft = shadow;
+				bottomRight = highlight;
 			}
 			else
 			{
 				if ((edge & BorderCoreType.DarkOuter) == BorderCoreType.DarkOuter)
-					color = shadow;
+					topLeft = shadow;
 				else if ((edge & BorderCoreType.LightOuter) == BorderCoreType.LightOuter)
-					color = highlight;
+					topLeft = highlight;
 				else
-					color = face;
-				color2 = color;
+					topLeft = face;
+				bottomRight = topLeft;
 			}
 
 			if (gx != null)
-				PaintBorderRectangles(gx, rect, color, color2, flags, edge);
+				PaintBorderRectangles(gx, rect, topLeft, bottomRight, flags, edge);
 
 			// The rectangle is shrunk even when gx is null, so a null gx only measures the inner
 			// area.
@@ -89,36 +89,36 @@ namespace ChartFX.WinForms.Adornments.Internal
 		internal static void DrawInnerBorder(IGraphicsEx gx, ref Rectangle rect, BorderCoreType edge, BorderCoreFlag flags, Color face,
 							   Color shadow, Color darkShadow, Color highlight, Color light)
 		{
-			Color color, color2;
+			Color topLeft, bottomRight;
 			if ((edge & BorderCoreType.RaisedInner) == BorderCoreType.RaisedInner)
 			{
 				// When both inner and outer are raised, the inner band uses the softer light tone
 				// so that it differs from the outer highlight.
 				if ((edge & BorderCoreType.RaisedOuter) == BorderCoreType.RaisedOuter)
-					color = light;
+					topLeft = light;
 				else
-					color = highlight;
-				color2 = shadow;
+					topLeft = highlight;
+				bottomRight = shadow;
 			}
 			else
 			{
-				color = darkShadow;
+				topLeft = darkShadow;
 				if ((edge & BorderCoreType.SunkenOuter) == BorderCoreType.SunkenOuter)
-					color2 = light;
+					bottomRight = light;
 				else
-					color2 = highlight;
+					bottomRight = highlight;
 			}
 
 			if (gx != null)
-				PaintBorderRectangles(gx, rect, color, color2, flags, edge);
+				PaintBorderRectangles(gx, rect, topLeft, bottomRight, flags, edge);
 
 			CalcEdge(ref rect, BorderCoreType.Inner, flags, false);
 		}
 
 		public static void DrawEdge(IGraphicsEx gx, ref Rectangle rSrc, BorderCoreType wEdge, BorderCoreFlag wFlags, Color clr, bool bForceSystem)
 		{
-			Color color, color2, color3, color4;
-			GetEdgeColors(clr, out color, out color2, out color3, out color4);
+			Color shadow, darkShadow, highlight, light;
+			GetEdgeColors(clr, out shadow, out darkShadow, out highlight, out light);
 			Rectangle rectangle = rSrc;
 
 			// With Swap set, the inner band is drawn first and the outer band is drawn over it, so
@@ -139,7 +139,7 @@ namespace ChartFX.WinForms.Adornments.Internal
 							rectangle.Inflate(-1, 0);
 					}
 
-					DrawInnerBorder(gx, ref rectangle, wEdge, wFlags, clr, color, color2, color3, color4);
+					DrawInnerBorder(gx, ref rectangle, wEdge, wFlags, clr, shadow, darkShadow, highlight, light);
 
 					if ((wEdge & BorderCoreType.Outer) != 0)
 					{
@@ -151,15 +151,15 @@ namespace ChartFX.WinForms.Adornments.Internal
 				}
 
 				if ((wEdge & BorderCoreType.Outer) != 0)
-					DrawOuterBorder(gx, ref rectangle, wEdge, wFlags, clr, color, color2, color3, color4);
+					DrawOuterBorder(gx, ref rectangle, wEdge, wFlags, clr, shadow, darkShadow, highlight, light);
 			}
 			else
 			{
 				if ((wEdge & BorderCoreType.Outer) != 0)
-					DrawOuterBorder(gx, ref rectangle, wEdge, wFlags, clr, color, color2, color3, color4);
+					DrawOuterBorder(gx, ref rectangle, wEdge, wFlags, clr, shadow, darkShadow, highlight, light);
 
 				if ((wEdge & BorderCoreType.Inner) != 0)
-					DrawInnerBorder(gx, ref rectangle, wEdge, wFlags, clr, color, color2, color3, color4);
+					DrawInnerBorder(gx, ref rectangle, wEdge, wFlags, clr, shadow, darkShadow, highlight, light);
 			}
 
 			// Middle fills what remains inside the bands and uses gx without a null check.
@@ -167,7 +167,7 @@ namespace ChartFX.WinForms.Adornments.Internal
 			{
 				Brush brush = new SolidBrush(clr);
 				gx.ExtraClass = "Background";
-				gx.PaintRectangle(brush, (Pen)null, rectangle);
+				gx.PaintRectangle(brush, null, rectangle);
 				gx.ExtraClass = null;
 				brush.Dispose();
 			}
@@ -180,8 +180,8 @@ namespace ChartFX.WinForms.Adornments.Internal
 
 		internal static void PaintBorderRectangles(IGraphicsEx gx, Rectangle rect, Color topLeftColor, Color bottomRightColor, BorderCoreFlag flags, BorderCoreType edge)
 		{
-			Brush brush = new SolidBrush(topLeftColor);
-			Brush brush2 = new SolidBrush(bottomRightColor);
+			Brush topLeftBrush = new SolidBrush(topLeftColor);
+			Brush bottomRightBrush = new SolidBrush(bottomRightColor);
 			int left = rect.X;
 			int top = rect.Y;
 			int right = rect.Right - 1;
@@ -192,12 +192,12 @@ namespace ChartFX.WinForms.Adornments.Internal
 
 			if ((flags & BorderCoreFlag.Rect) == BorderCoreFlag.Rect)
 			{
-				gx.PaintRectangle(brush, null, left, top, 1, height);
-				gx.PaintRectangle(brush, null, left, top, width, 1);
-				gx.PaintRectangle(brush2, null, right, top, 1, height);
+				gx.PaintRectangle(topLeftBrush, null, left, top, 1, height);
+				gx.PaintRectangle(topLeftBrush, null, left, top, width, 1);
+				gx.PaintRectangle(bottomRightBrush, null, right, top, 1, height);
 				// The bottom line is one pixel wider than the others so that it covers the
 				// bottom-right corner pixel.
-				gx.PaintRectangle(brush2, null, left, bottom, width + 1, 1);
+				gx.PaintRectangle(bottomRightBrush, null, left, bottom, width + 1, 1);
 			}
 			else
 			{
@@ -211,7 +211,7 @@ namespace ChartFX.WinForms.Adornments.Internal
 						left = right;
 						right = temp;
 					}
-					gx.PaintRectangle(brush, null, left, top, 1, height);
+					gx.PaintRectangle(topLeftBrush, null, left, top, 1, height);
 				}
 
 				if ((flags & BorderCoreFlag.Top) != 0)
@@ -222,7 +222,7 @@ namespace ChartFX.WinForms.Adornments.Internal
 						top = bottom;
 						bottom = temp;
 					}
-					gx.PaintRectangle(brush, null, left, top, width, 1);
+					gx.PaintRectangle(topLeftBrush, null, left, top, width, 1);
 				}
 
 				// A flat edge paints only its left and top sides. CalcEdge likewise returns before
@@ -230,16 +230,16 @@ namespace ChartFX.WinForms.Adornments.Internal
 				if ((edge & BorderCoreType.Flat) == 0)
 				{
 					if ((flags & BorderCoreFlag.Right) != 0)
-						gx.PaintRectangle(brush2, null, right, top, 1, height);
+						gx.PaintRectangle(bottomRightBrush, null, right, top, 1, height);
 
 					if ((flags & BorderCoreFlag.Bottom) != 0)
-						gx.PaintRectangle(brush2, null, left, bottom, width + 1, 1);
+						gx.PaintRectangle(bottomRightBrush, null, left, bottom, width + 1, 1);
 				}
 			}
 
 			gx.ExtraClass = null;
-			brush.Dispose();
-			brush2.Dispose();
+			topLeftBrush.Dispose();
+			bottomRightBrush.Dispose();
 		}
 
 		private static void GetShadowColors(Color baseColor, out Color shadow, out Color darkShadow)
