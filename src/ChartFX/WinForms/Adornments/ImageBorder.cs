@@ -25,8 +25,8 @@ namespace ChartFX.WinForms.Adornments
         internal const string MaskExtImageFile = "maskExt01.bmp";
 
         private AdornmentDescriptor/*?*/ painter_;
-        private AdornmentBase/*?*/ pt_;
-        private bool needsDispose_;
+        private AdornmentBase/*?*/ border_;
+        private bool sharedBorder_;
 
         private ImageBorderType type_;
 
@@ -39,7 +39,7 @@ namespace ChartFX.WinForms.Adornments
 
         private static string[]/*!*/ s_names = new string[] { "Type", "Color" };
 
-        private static bool s_antialiasedBitmaps = true;
+        private static bool s_cacheBorders = true;
 
         static ImageBorder() { }
 
@@ -126,32 +126,31 @@ namespace ChartFX.WinForms.Adornments
         private void Load(IPersistReader reader)
         {
             pm_.Load(reader);
-            // Bit 0 of reader.Style clear means a full load: any property missing from the stream
-            // is reset to its default. With the bit set, missing properties keep their current
-            // values.
-            bool _bNeedsReset = ((int)reader.Style & 1) == 0;
-            bool _out = false;
+            // PersistStyle.User clear means a full load: any property missing from the stream is
+            // reset to its default. With it set, missing properties keep their current values.
+            bool _bNeedsReset = (reader.Style & PersistStyle.User) == 0;
+            bool _read = false;
 
             if (pm_.ShouldSerialize(reader, PropertyIndexes.TypeIndex))
             {
-                ImageBorderType _value = (ImageBorderType)(int)reader.ReadEnum("Type", typeof(ImageBorderType), out _out);
-                if (_out)
+                ImageBorderType _value = (ImageBorderType)(int)reader.ReadEnum("Type", typeof(ImageBorderType), out _read);
+                if (_read)
                     type_ = pm_.Set(_value, PropertyIndexes.TypeIndex);
             }
-            if (_bNeedsReset && !_out)
+            if (_bNeedsReset && !_read)
                 ResetType();
 
-            // _out is cleared again so that a Type read successfully above cannot stop Color from
+            // _read is cleared again so that a Type read successfully above cannot stop Color from
             // being reset.
-            _out = false;
+            _read = false;
             if (pm_.ShouldSerialize(reader, PropertyIndexes.ColorIndex))
             {
                 Color _value = new Color();
-                _out = reader.Read("Color", ref _value);
-                if (_out)
+                _read = reader.Read("Color", ref _value);
+                if (_read)
                     painter_.SetExternalColor(pm_.Set(_value, PropertyIndexes.ColorIndex));
             }
-            if (_bNeedsReset && !_out)
+            if (_bNeedsReset && !_read)
                 ResetColor();
 
             PostLoad(reader);
@@ -232,25 +231,25 @@ namespace ChartFX.WinForms.Adornments
 			// -1 marks a border loaded from a file. It has no slot in the shared table, so Draw
 			// takes no lock for it.
 			resIndex_ = -1;
-			AdornmentBase/*?*/ pt = null;
+			AdornmentBase/*?*/ border = null;
 			// The extension is compared lower-cased, so ".RESOURCES" is accepted too. Any other
-			// extension leaves pt null and throws below.
+			// extension leaves border null and throws below.
 			string ext = Path.GetExtension(fileName).ToLower(System.Globalization.CultureInfo.CurrentCulture);
-			// Here needsDispose_ is false, which Dispose treats as owning pt_: the border loaded
+			// Here sharedBorder_ is false, so Dispose disposes border_: the border loaded
 			// from this file belongs only to this instance and is disposed with it.
-			needsDispose_ = false;
+			sharedBorder_ = false;
 			if (ext == ".resources")
 			{
 				ResourceSource rm = new ResourceSource(null, fileName);
 				// The image is read from "border01.bmp" inside the resource file. Flags come from
 				// a text file named after the resource file, e.g. "frame.resources" gives
 				// "frame.txt".
-				pt = new SimpleBorderAdornment(rm, null, rm, "border01.bmp", Path.GetFileNameWithoutExtension(fileName) + ".txt", null);
+				border = new SimpleBorderAdornment(rm, null, rm, BorderImageFile, Path.GetFileNameWithoutExtension(fileName) + ".txt", null);
 				rm.Dispose();
 			}
-			if (pt == null) throw new Exception();
-			painter_ = pt.CreateDescriptor();
-			this.pt_ = pt;
+			if (border == null) throw new Exception();
+			painter_ = border.CreateDescriptor();
+			this.border_ = border;
 		}
 		
         /// <summary>
@@ -306,10 +305,10 @@ namespace ChartFX.WinForms.Adornments
         void IDisposable.Dispose()
         {
             painter_.Release();
-            // needsDispose_ true marks a shared built-in border from the cache, which must not be
+            // sharedBorder_ true marks a shared built-in border from the cache, which must not be
             // disposed here. Only a border loaded from a file is disposed.
-            if (this.needsDispose_ == true) return; 
-            this.pt_.Dispose(); 
+            if (this.sharedBorder_ == true) return; 
+            this.border_.Dispose(); 
         }
 
         private void UpdateType(ImageBorderType type, bool init)
@@ -337,7 +336,7 @@ namespace ChartFX.WinForms.Adornments
             BorderCacheEntry resource = s_resources[nType];
 
             AdornmentBase border;
-            // A border cached by an earlier instance of the same type is reused, so pt_ may be
+            // A border cached by an earlier instance of the same type is reused, so border_ may be
             // shared between instances. Painting with it is serialised through the entry's Lock in
             // IAdornment.Draw.
             if (resource.Border != null)
@@ -358,9 +357,9 @@ namespace ChartFX.WinForms.Adornments
                     rmBorder = ImageUtils.ApplyFlags(rmBorder, flags);
 
                 border = new SimpleBorderAdornment(rmBorder, null, rmMask, descMask, null, null);
-                // Only when s_antialiasedBitmaps is set is the border stored in the shared table;
+                // Only when s_cacheBorders is set is the border stored in the shared table;
                 // otherwise each instance builds its own border every time.
-                if (s_antialiasedBitmaps)
+                if (s_cacheBorders)
                     s_resources[nType].SetBorder(border);
 
                 // The readers are disposed once the border is built, so SimpleBorderAdornment must
@@ -372,10 +371,10 @@ namespace ChartFX.WinForms.Adornments
             }
 
             painter_ = border.CreateDescriptor();
-            this.pt_ = border;
+            this.border_ = border;
             // A cached or newly built built-in border is marked as not owned, so Dispose releases
             // only the descriptor and leaves the possibly shared border alive.
-            needsDispose_ = true;
+            sharedBorder_ = true;
             if (!clrExternal.IsEmpty)
                 painter_.ExternalColor = clrExternal;
             painter_.Host = host;
@@ -410,13 +409,13 @@ namespace ChartFX.WinForms.Adornments
             // It is not restored if painting throws, because the restore is outside the finally
             // block.
             SmoothFlags sf = gx.Smooth;
-            gx.Smooth = 0;
+            gx.Smooth = SmoothFlags.None;
 
             Mutex lck = null;
 			// Instances of the same built-in type share one AdornmentBase, whose layout fields are
 			// changed during painting, so painting takes the per-type mutex. A Mutex is tied to
 			// the thread that took it, so WaitOne and ReleaseMutex must stay on the same thread.
-			if (s_antialiasedBitmaps && resIndex_ != -1)
+			if (s_cacheBorders && resIndex_ != -1)
 				lck = s_resources[resIndex_].Lock;
 			if (lck != null)
 				lck.WaitOne();
@@ -432,7 +431,7 @@ namespace ChartFX.WinForms.Adornments
 						PaintExtLine(ref pi, ref r, (DockArea)adornmentInfo.nParam, ref adornmentInfo);
 						break;
 					case AdornmentItem.InternalRectBorder:
-						if ((pt_.Flags & PainterFlags.InternalRect) != 0)
+						if ((border_.Flags & PainterFlags.InternalRect) != 0)
 							PaintAdvanced(ref pi, ref r, ref adornmentInfo);
 						break;
 				}
@@ -451,22 +450,22 @@ namespace ChartFX.WinForms.Adornments
                 case AdornmentItem.Border:
                     // Empty title layers are laid out before the bounds are adjusted, and only
                     // when a host is attached.
-                    if (host_ != null && pt_.Layers != null)
+                    if (host_ != null && border_.Layers != null)
                     {
-                        foreach (TitleAdornment title in pt_.Layers)
+                        foreach (TitleAdornment title in border_.Layers)
                             title.DrawEmptyTitle(host_);
                     }
                     // A frame that is not masked outside reserves room for shadows and reports the
                     // full size through rEntire; the bounds are shrunk only when nFontSize is 0. A
                     // frame masked outside shrinks them only when nFontSize is not 0.
-                    if ((pt_.Flags & PainterFlags.MaskExternal) == 0)
+                    if ((border_.Flags & PainterFlags.MaskExternal) == 0)
                     {
-                        rEntire = painter_.AdjustForShadows(ref r, ref pt_.LabelBounds);
+                        rEntire = painter_.AdjustForShadows(ref r, ref border_.LabelBounds);
                         if (nFontSize == 0)
-                            painter_.AdjustBounds(ref r, true, pt_);
+                            painter_.AdjustBounds(ref r, true, border_);
                     }
                     else if (nFontSize != 0)
-                        painter_.AdjustBounds(ref r, true, pt_);
+                        painter_.AdjustBounds(ref r, true, border_);
                     break;
 
                 case AdornmentItem.InternalBorder:
@@ -475,7 +474,7 @@ namespace ChartFX.WinForms.Adornments
                     break;
 
                 case AdornmentItem.InternalRectBorder:
-                    if ((pt_.Flags & PainterFlags.InternalRect) != 0)
+                    if ((border_.Flags & PainterFlags.InternalRect) != 0)
                         AdjustInnerRect(ref r);
                     break;
             }
@@ -493,11 +492,11 @@ namespace ChartFX.WinForms.Adornments
             DockArea dock, out int off, out int size)
         {
             if (AdornmentUtils.IsVertical(dock))
-            { off = pt_.TextBounds.Top;
-                size = pt_.TextBounds.Height; }
+            { off = border_.TextBounds.Top;
+                size = border_.TextBounds.Height; }
             else
-            { off = pt_.MarginBounds.Left;
-                size = pt_.MarginBounds.Width; }
+            { off = border_.MarginBounds.Left;
+                size = border_.MarginBounds.Width; }
         }
         
 
@@ -505,18 +504,18 @@ namespace ChartFX.WinForms.Adornments
         {
             get
             {
-                AdornmentFlags rap = AdornmentFlags.DoubleBuffer;
+                AdornmentFlags flags = AdornmentFlags.DoubleBuffer;
 
-                if ((pt_.Flags & PainterFlags.AdvancedDib) != 0)
-                    rap |= AdornmentFlags.AdvancedDIB;
+                if ((border_.Flags & PainterFlags.AdvancedDib) != 0)
+                    flags |= AdornmentFlags.AdvancedDIB;
 
-				if ((pt_.Flags & PainterFlags.MaskExternal) == 0)
-					rap |= AdornmentFlags.FullBorder;
+				if ((border_.Flags & PainterFlags.MaskExternal) == 0)
+					flags |= AdornmentFlags.FullBorder;
 
-				if ((pt_.Flags & PainterFlags.InternalLine) != 0)
-					rap |= AdornmentFlags.InternalLine;
+				if ((border_.Flags & PainterFlags.InternalLine) != 0)
+					flags |= AdornmentFlags.InternalLine;
 
-                return rap;
+                return flags;
             }
         }
 
@@ -540,10 +539,10 @@ namespace ChartFX.WinForms.Adornments
 
             // The frame's own element colour is used only when both DefaultBack and
             // TransparentBack are set; in every other case the host paints its normal background.
-            if ((pt_.Flags & (PainterFlags.DefaultBack | PainterFlags.TransparentBack))
+            if ((border_.Flags & (PainterFlags.DefaultBack | PainterFlags.TransparentBack))
                 == (PainterFlags.DefaultBack | PainterFlags.TransparentBack))
             {
-                adornmentEleColor = pt_.ElementColor;
+                adornmentEleColor = border_.ElementColor;
             }
             else
             {
@@ -560,23 +559,23 @@ namespace ChartFX.WinForms.Adornments
             IGraphicsEx gx = pi.gx;
             Rectangle rBack;
 
-            if ((pt_.Flags & PainterFlags.GradientList) != 0)
+            if ((border_.Flags & PainterFlags.GradientList) != 0)
             {
-                Rectangle[] rects = painter_.GetElementRects(pt_.GradientElements, r);
+                Rectangle[] rects = painter_.GetElementRects(border_.GradientElements, r);
                 if (rects != null)
                 {
                     // An empty external colour falls back to the host's element colour, so the
                     // gradient always has two defined end colours.
-                    Color c1 = painter_.ExternalColor.IsEmpty ? painter_.Host.GetElementColor(pt_.ElementColor) : painter_.ExternalColor;
-                    Color c2 = painter_.Host.GetElementColor(pt_.GradientElementColor);
-                    Brush brush = new LinearGradientBrush(rOuter, c1, c2, pt_.GradientMode);
+                    Color c1 = painter_.ExternalColor.IsEmpty ? painter_.Host.GetElementColor(border_.ElementColor) : painter_.ExternalColor;
+                    Color c2 = painter_.Host.GetElementColor(border_.GradientElementColor);
+                    Brush brush = new LinearGradientBrush(rOuter, c1, c2, border_.GradientMode);
                     pi.gx.PaintRectangles(brush, null, rects);
                     brush.Dispose();
                 }
             }
 
-            painter_.Prepare(pt_, ai.clrExternal);
-            painter_.ApplyMargins(ref r, pt_);
+            painter_.Prepare(border_, ai.clrExternal);
+            painter_.ApplyMargins(ref r, border_);
             // How much ApplyMargins shrank r. For example, an outer width of 200 and an inner
             // width of 180 gives extraWidth 20. The bottom and right bands below are widened by
             // this amount so they reach the outer edge.
@@ -589,7 +588,7 @@ namespace ChartFX.WinForms.Adornments
             if (ai.clrExternal != Color.Transparent)
             {
                 Brush brush = new SolidBrush(ai.clrExternal);
-                Rectangle content = pt_.ContentBounds;
+                Rectangle content = border_.ContentBounds;
                 if (content.Top != 0)
                     gx.PaintRectangle(brush, null, new Rectangle(rOuter.Left, rOuter.Top, rOuter.Width, content.Top));
                 if (content.Left != 0)
@@ -600,11 +599,11 @@ namespace ChartFX.WinForms.Adornments
                     gx.PaintRectangle(brush, null, new Rectangle(rOuter.Right - content.Width - extraWidth, rOuter.Top, content.Width + extraWidth, rOuter.Height));
                 brush.Dispose();
 
-                if ((pt_.Flags & PainterFlags.ExternalCorners) != 0)
+                if ((border_.Flags & PainterFlags.ExternalCorners) != 0)
                     painter_.PaintCorners(ref pi, ref rOuter);
             }
 
-            rBack = painter_.AdjustForShadows(ref r, ref pt_.LabelBounds);
+            rBack = painter_.AdjustForShadows(ref r, ref border_.LabelBounds);
             if (!ai.bNoBack)
             {
                 // With the same background adornment the fill is painted once. Otherwise a colour
@@ -641,15 +640,15 @@ namespace ChartFX.WinForms.Adornments
             layout.Right = BorderEdge.OuterRight;
             PaintFrame(ref pi, ref r, ref layout);
 
-            if (bTitles && ai.host != null && pt_.Layers != null)
+            if (bTitles && ai.host != null && border_.Layers != null)
             {
-                foreach (TitleAdornment title in pt_.Layers)
+                foreach (TitleAdornment title in border_.Layers)
                     title.DrawTitle(ai.host, pi.gx, ref r);
             }
 
             // The final adjustment shrinks r to the client area left inside the frame after the
             // frame has been painted.
-            painter_.AdjustBounds(ref r, false, pt_);
+            painter_.AdjustBounds(ref r, false, border_);
         }
 
         private void PaintFrame(ref PaintInfo pi, ref Rectangle r, ref ElementLayout layout)
@@ -657,7 +656,7 @@ namespace ChartFX.WinForms.Adornments
             Rectangle rLine = new Rectangle(0, 0, 0, 0);
             int nTop, nTopRight, nLeft;
 
-            painter_.ApplyMargins(ref r, pt_);
+            painter_.ApplyMargins(ref r, border_);
             PaintOuters(ref pi, ref r, ref layout, layout.TopLeft, layout.Top, layout.TopRight, out nTop, out nTopRight);
             // The top row is as tall as the taller of the top-left and top-right pieces;
             // PaintOuters keeps rows from overlapping by never placing a bottom piece above this
@@ -728,7 +727,7 @@ namespace ChartFX.WinForms.Adornments
 
             if (bBottom)
                 rSeg.Y = Math.Max(nPos - szMiddle.Height, nMinY);
-            painter_.DrawSegment(pi.gx, middle, ref rSeg, bBottom ? pt_.BorderBounds.Height : pt_.BorderBounds.Top, true);
+            painter_.DrawSegment(pi.gx, middle, ref rSeg, bBottom ? border_.BorderBounds.Height : border_.BorderBounds.Top, true);
             rSeg.X = rSeg.Right;
             rSeg.Size = szLast;
 
@@ -765,7 +764,7 @@ namespace ChartFX.WinForms.Adornments
             // returned to the caller.
             if (r.Height > 0)
             {
-                int nOffset = (edge == BorderEdge.OuterLeft) ? pt_.BorderBounds.Left : pt_.BorderBounds.Width;
+                int nOffset = (edge == BorderEdge.OuterLeft) ? border_.BorderBounds.Left : border_.BorderBounds.Width;
 
                 // The right line is given from r.Right and so is moved left by its own width.
                 if ((edge & BorderEdge.RightSide) != 0)
@@ -806,39 +805,39 @@ namespace ChartFX.WinForms.Adornments
         /// <param name="dock">Specifies the side of the internal line.</param>
         private void AdjustInternal(ref Rectangle r, ref Rectangle rEntire, DockArea dock)
         {
-            int cp, cpEntire;
-            bool bOutside = (pt_.Flags & PainterFlags.MaskExternal) != 0;
+            int nInset, nInsetEntire;
+            bool bOutside = (border_.Flags & PainterFlags.MaskExternal) != 0;
 
             if (bOutside)
-                painter_.AdjustBounds(ref r, true, pt_);
+                painter_.AdjustBounds(ref r, true, border_);
 
             if (AdornmentUtils.IsVertical(dock))
             {
-                cp = bOutside ? pt_.ScaleFactor : pt_.TextBounds.Width;
+                nInset = bOutside ? border_.ScaleFactor : border_.TextBounds.Width;
                 if (dock == DockArea.Right)
                 {
-                    cpEntire = pt_.OuterBounds.Width;
-                    r.X += cp;
-                    rEntire.X += cpEntire;
+                    nInsetEntire = border_.OuterBounds.Width;
+                    r.X += nInset;
+                    rEntire.X += nInsetEntire;
                 }
                 else
-                    cpEntire = pt_.OuterBounds.Left;
-                r.Width -= cp;
-                rEntire.Width -= cpEntire;
+                    nInsetEntire = border_.OuterBounds.Left;
+                r.Width -= nInset;
+                rEntire.Width -= nInsetEntire;
             }
             else
             {
-                cp = bOutside ? pt_.Thickness : pt_.MarginBounds.Height;
+                nInset = bOutside ? border_.Thickness : border_.MarginBounds.Height;
                 if (dock == DockArea.Bottom)
                 {
-                    cpEntire = pt_.OuterBounds.Height;
-                    r.Y += cp;
-                    rEntire.Y += cpEntire;
+                    nInsetEntire = border_.OuterBounds.Height;
+                    r.Y += nInset;
+                    rEntire.Y += nInsetEntire;
                 }
                 else
-                    cpEntire = pt_.OuterBounds.Top;
-                r.Height -= cp;
-                rEntire.Height -= cpEntire;
+                    nInsetEntire = border_.OuterBounds.Top;
+                r.Height -= nInset;
+                rEntire.Height -= nInsetEntire;
             }
         }
 
@@ -849,12 +848,12 @@ namespace ChartFX.WinForms.Adornments
 
             // Frames masked outside draw an internal divider as a strip of the external colour and
             // then repaint a full frame, without titles, around the remaining area.
-            if ((pt_.Flags & PainterFlags.MaskExternal) != 0)
+            if ((border_.Flags & PainterFlags.MaskExternal) != 0)
             {
                 Rectangle rLine;
                 if (AdornmentUtils.IsVertical(dock))
                 {
-                    nNeeded = pt_.ScaleFactor;
+                    nNeeded = border_.ScaleFactor;
                     r.Width -= nNeeded;
                     if (dock == DockArea.Right)
                     {
@@ -867,7 +866,7 @@ namespace ChartFX.WinForms.Adornments
                 }
                 else
                 {
-                    nNeeded = pt_.Thickness;
+                    nNeeded = border_.Thickness;
                     r.Height -= nNeeded;
                     if (dock == DockArea.Bottom)
                     {
@@ -878,7 +877,7 @@ namespace ChartFX.WinForms.Adornments
                         nPos = r.Bottom;
                     rLine = new Rectangle(r.X, nPos, r.Width, nNeeded);
                 }
-                AdornmentUtils.PaintBackground(ref pi, ref rLine, (IAdornment)null, ai.clrExternal);
+                AdornmentUtils.PaintBackground(ref pi, ref rLine, null, ai.clrExternal);
                 PaintBackground(ref ai, ref pi, ref r, false);
                 return;
             }
@@ -886,11 +885,9 @@ namespace ChartFX.WinForms.Adornments
             rArea = ai.rBack;
             if (AdornmentUtils.IsVertical(dock))
             {
-                // Dock value 0 is compared directly here; the code treats it as the left side,
-                // opposite Right.
-                if (dock == 0)
+                if (dock == DockArea.Left)
                 {
-                    if ((pt_.Flags & PainterFlags.InternalLine) != 0)
+                    if ((border_.Flags & PainterFlags.InternalLine) != 0)
                     {
                         rArea.Width = r.Left - rArea.Left + r.Width;
                         nBack = rArea.Width;
@@ -898,8 +895,8 @@ namespace ChartFX.WinForms.Adornments
                     else
                     {
                         rArea.Width = rArea.Left - r.Left + r.Width;
-                        rArea.Width += pt_.InnerBounds.Left;
-                        nBack = rArea.Width + pt_.OuterBounds.Left;
+                        rArea.Width += border_.InnerBounds.Left;
+                        nBack = rArea.Width + border_.OuterBounds.Left;
                     }
                     // rBack is cut by the strip taken here, so later fills do not paint over the
                     // divider.
@@ -907,9 +904,9 @@ namespace ChartFX.WinForms.Adornments
                 }
                 else
                 {
-                    rArea.Width = rArea.Right - r.Right + r.Width - pt_.InnerBounds.Width;
+                    rArea.Width = rArea.Right - r.Right + r.Width - border_.InnerBounds.Width;
                     rArea.X = ai.rBack.Right - rArea.Width;
-                    nBack = rArea.Width + pt_.OuterBounds.Width;
+                    nBack = rArea.Width + border_.OuterBounds.Width;
                 }
                 ai.rBack.Width -= nBack;
             }
@@ -917,7 +914,7 @@ namespace ChartFX.WinForms.Adornments
             {
                 if (dock == DockArea.Top)
                 {
-                    if ((pt_.Flags & PainterFlags.InternalLine) != 0)
+                    if ((border_.Flags & PainterFlags.InternalLine) != 0)
                     {
                         rArea.Height = r.Top - rArea.Top + r.Height;
                         nBack = rArea.Height;
@@ -925,16 +922,16 @@ namespace ChartFX.WinForms.Adornments
                     else
                     {
                         rArea.Height = rArea.Top - r.Top + r.Height;
-                        rArea.Height += pt_.InnerBounds.Top;
-                        nBack = rArea.Height + pt_.OuterBounds.Top;
+                        rArea.Height += border_.InnerBounds.Top;
+                        nBack = rArea.Height + border_.OuterBounds.Top;
                     }
                     ai.rBack.Y += nBack;
                 }
                 else
                 {
-                    rArea.Height = rArea.Bottom - r.Bottom + r.Height - pt_.InnerBounds.Height;
+                    rArea.Height = rArea.Bottom - r.Bottom + r.Height - border_.InnerBounds.Height;
                     rArea.Y = ai.rBack.Bottom - rArea.Height;
-                    nBack = rArea.Height + pt_.OuterBounds.Height;
+                    nBack = rArea.Height + border_.OuterBounds.Height;
                 }
                 ai.rBack.Height -= nBack;
             }
@@ -949,25 +946,25 @@ namespace ChartFX.WinForms.Adornments
                 {
                     Size szTop = painter_.SegmentSize(BorderEdge.InnerVerticalTop);
                     Size szBottom = painter_.SegmentSize(BorderEdge.InnerVerticalBottom);
-                    if (dock == 0)
-                        rArea.X = rArea.Right - pt_.ScaleFactor;
+                    if (dock == DockArea.Left)
+                        rArea.X = rArea.Right - border_.ScaleFactor;
                     else
-                        rArea.X += pt_.TextBounds.Left;
+                        rArea.X += border_.TextBounds.Left;
 
-                    rArea.Y -= pt_.TextBounds.Top;
+                    rArea.Y -= border_.TextBounds.Top;
                     rArea.Size = szTop;
                     painter_.DrawSegment(pi.gx, BorderEdge.InnerVerticalTop, ref rArea);
                     rArea.Y += szTop.Height;
                     // The middle of the vertical divider spans the client height plus the text
                     // margins, minus the two end caps.
-                    rArea.Height = r.Height + pt_.TextBounds.Top + pt_.TextBounds.Height - (szTop.Height + szBottom.Height);
+                    rArea.Height = r.Height + border_.TextBounds.Top + border_.TextBounds.Height - (szTop.Height + szBottom.Height);
                     rArea.Width = painter_.SegmentSize(BorderEdge.InnerVertical).Width;
-                    painter_.DrawSegment(pi.gx, BorderEdge.InnerVertical, ref rArea, pt_.BorderBounds.Left, false);
-                    rArea.Y = r.Bottom - szBottom.Height + pt_.TextBounds.Height;
+                    painter_.DrawSegment(pi.gx, BorderEdge.InnerVertical, ref rArea, border_.BorderBounds.Left, false);
+                    rArea.Y = r.Bottom - szBottom.Height + border_.TextBounds.Height;
                     rArea.Size = szBottom;
                     painter_.DrawSegment(pi.gx, BorderEdge.InnerVerticalBottom, ref rArea);
                 }
-                nNeeded = pt_.TextBounds.Width;
+                nNeeded = border_.TextBounds.Width;
                 if (dock == DockArea.Right)
                     r.X += nNeeded;
                 r.Width -= nNeeded;
@@ -979,24 +976,24 @@ namespace ChartFX.WinForms.Adornments
                     Size szLeft = painter_.SegmentSize(BorderEdge.InnerHorizontalLeft);
                     Size szRight = painter_.SegmentSize(BorderEdge.InnerHorizontalRight);
                     if (dock == DockArea.Top)
-                        rArea.Y = rArea.Bottom - pt_.Thickness;
+                        rArea.Y = rArea.Bottom - border_.Thickness;
                     else
-                        rArea.Y += pt_.MarginBounds.Top;
+                        rArea.Y += border_.MarginBounds.Top;
 
-                    rArea.X -= pt_.MarginBounds.Left;
+                    rArea.X -= border_.MarginBounds.Left;
                     rArea.Size = szLeft;
                     painter_.DrawSegment(pi.gx, BorderEdge.InnerHorizontalLeft, ref rArea);
                     rArea.X += szLeft.Width;
                     // The horizontal middle spans the client width plus the left and right
                     // margins, minus the two end caps.
-                    rArea.Width = r.Width + pt_.MarginBounds.Left + pt_.MarginBounds.Width - (szLeft.Width + szRight.Width);
+                    rArea.Width = r.Width + border_.MarginBounds.Left + border_.MarginBounds.Width - (szLeft.Width + szRight.Width);
                     rArea.Height = painter_.SegmentSize(BorderEdge.InnerHorizontal).Height;
-                    painter_.DrawSegment(pi.gx, BorderEdge.InnerHorizontal, ref rArea, pt_.BorderBounds.Left, true);
-                    rArea.X = r.Right - szRight.Width + pt_.MarginBounds.Width;
+                    painter_.DrawSegment(pi.gx, BorderEdge.InnerHorizontal, ref rArea, border_.BorderBounds.Left, true);
+                    rArea.X = r.Right - szRight.Width + border_.MarginBounds.Width;
                     rArea.Size = szRight;
                     painter_.DrawSegment(pi.gx, BorderEdge.InnerHorizontalRight, ref rArea);
                 }
-                nNeeded = pt_.MarginBounds.Height;
+                nNeeded = border_.MarginBounds.Height;
                 if (dock == DockArea.Bottom)
                     r.Y += nNeeded;
                 r.Height -= nNeeded;
@@ -1017,10 +1014,10 @@ namespace ChartFX.WinForms.Adornments
                 return;
             }
 
-            painter_.ApplyMargins(ref r, pt_);
+            painter_.ApplyMargins(ref r, border_);
 
             BorderEdge top, left, right, bottom;
-            if ((pt_.Flags & PainterFlags.InternalRectExtra) != 0)
+            if ((border_.Flags & PainterFlags.InternalRectExtra) != 0)
             {
                 top = BorderEdge.InnerTop;
                 left = BorderEdge.InnerLeft;
@@ -1058,7 +1055,7 @@ namespace ChartFX.WinForms.Adornments
 
             if (bFill)
             {
-                Rectangle[] rects = painter_.GetElementRects(pt_.Elements, r);
+                Rectangle[] rects = painter_.GetElementRects(border_.Elements, r);
                 if (rects != null)
                 {
                     Brush brush = new SolidBrush(ai.clrBack);
@@ -1081,7 +1078,7 @@ namespace ChartFX.WinForms.Adornments
                 return;
             }
             // Without an inner adornment the inner rectangle is shrunk by the shadow bounds.
-            r = painter_.AdjustForShadows(ref r, ref pt_.ShadowBounds);
+            r = painter_.AdjustForShadows(ref r, ref border_.ShadowBounds);
         }
 
         #region active properties
@@ -1132,7 +1129,7 @@ namespace ChartFX.WinForms.Adornments
 		{
 			// Prepares the shared painter for the given colour before handing it out, so the
 			// caller gets a painter set up for this frame.
-			painter_.Prepare(pt_, colorExternal);
+			painter_.Prepare(border_, colorExternal);
 			return painter_;
 		}
 		#endregion // active properties
