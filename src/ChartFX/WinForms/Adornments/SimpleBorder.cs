@@ -77,9 +77,9 @@ namespace ChartFX.WinForms.Adornments {
 		}
 		private void Load(IPersistReader reader) {
 			bool				bResetUnread, bAttr;
-			SimpleBorderType	t = 0;
-			Color				c = default(Color);
-			bool				o = false;
+			SimpleBorderType	nType = 0;
+			Color				clr = default(Color);
+			bool				bOpposite = false;
 			
 			PropertyManager.Load(reader);
 			// In a non-compact stream, any property that is missing is reset to its default. In a
@@ -89,9 +89,9 @@ namespace ChartFX.WinForms.Adornments {
 			// Each property is read only when its PropertyManager slot allows it. bAttr is cleared
 			// before each property, so a slot that is skipped counts as unread.
 			if (PropertyManager.ShouldSerialize(reader, 0)) {
-				t = (SimpleBorderType)(int)reader.ReadEnum("Type", typeof(SimpleBorderType), out bAttr);
+				nType = (SimpleBorderType)(int)reader.ReadEnum("Type", typeof(SimpleBorderType), out bAttr);
 				if (bAttr) {
-					x_nType = PropertyManager.Set<SimpleBorderType>(t, 0);
+					x_nType = PropertyManager.Set<SimpleBorderType>(nType, 0);
 				}
 			}
 			if (bResetUnread && !bAttr) {
@@ -99,10 +99,10 @@ namespace ChartFX.WinForms.Adornments {
 			}
 			bAttr = false;
 			if (PropertyManager.ShouldSerialize(reader, 1)) {
-				c = default(Color);
-				bAttr = reader.Read("Color", ref c);
+				clr = default(Color);
+				bAttr = reader.Read("Color", ref clr);
 				if (bAttr) {
-					x_clrOuter = PropertyManager.Set<Color>(c, 1);
+					x_clrOuter = PropertyManager.Set<Color>(clr, 1);
 				}
 			}
 			if (bResetUnread && !bAttr) {
@@ -110,10 +110,10 @@ namespace ChartFX.WinForms.Adornments {
 			}
 			bAttr = false;
 			if (PropertyManager.ShouldSerialize(reader, 2)) {
-				o = false;
-				bAttr = reader.Read("InternalOpposite", ref o);
+				bOpposite = false;
+				bAttr = reader.Read("InternalOpposite", ref bOpposite);
 				if (bAttr) {
-					x_bInternalOpposite = PropertyManager.Set<bool>(o, 2);
+					x_bInternalOpposite = PropertyManager.Set<bool>(bOpposite, 2);
 				}
 			}
 			if (bResetUnread && !bAttr) {
@@ -284,7 +284,7 @@ namespace ChartFX.WinForms.Adornments {
 					break;
 				}
 				case AdornmentItem.InternalRectBorder: {
-					BorderCoreType	ctypeOpposite	= ScrutinizeType2();
+					BorderCoreType	ctypeOpposite	= ScrutinizeOppositeType();
 					// With InternalOpposite set, only the opposite style is drawn. Otherwise a 3-D
 					// style draws the opposite edge first, and the normal edge then sits inside
 					// it. Flat styles draw a single edge.
@@ -418,13 +418,13 @@ namespace ChartFX.WinForms.Adornments {
 				return BorderCoreType.SunkenInner | BorderCoreType.SunkenOuter;
 			}
 			// None, and any value not listed, give an empty style.
-			return 0;
+			return BorderCoreType.None;
 		}
 		/// <summary>
 		/// Returns the opposite shading of ScrutinizeType. Etched and bump map to themselves, and
 		/// flat or single-tone styles stay unchanged.
 		/// </summary>
-		private BorderCoreType ScrutinizeType2() {
+		private BorderCoreType ScrutinizeOppositeType() {
 			switch (x_nType) {
 			case SimpleBorderType.Color:
 				return BorderCoreType.Outer | BorderCoreType.Flat;
@@ -449,7 +449,7 @@ namespace ChartFX.WinForms.Adornments {
 			case SimpleBorderType.Sunken:
 				return BorderCoreType.RaisedOuter | BorderCoreType.RaisedInner;
 			}
-			return 0;
+			return BorderCoreType.None;
 		}
 		#region SimpleBorderType Members
 		[XmlDocDescription("SimpleBorder.Type")]

@@ -17,13 +17,13 @@ namespace ChartFX.WinForms.Adornments {
 	TypeConverter(typeof(InstanceDescriptorConverter))
 	]
 	public class SolidBackground : MarshalByRefObject, IPropertyManagerContainer, IAdornment, IDisposable, IBackgroundAdornmentPainter, IBackgroundAdornment, IPersistable {
-      private static class BackgroundDefaults {
-         public const int Zero = 0x0;
+      private static class PropertyIndexes {
+         public const int ColorIndex = 0x0;
       }
 
 		/// <summary>
 		/// Each index into the property manager matches a name in propertyNames, so index 0
-		/// (BackgroundDefaults.Zero) is "Color".
+		/// (PropertyIndexes.ColorIndex) is "Color".
 		/// </summary>
 		private PropertyManager propertyManager = new PropertyManager(propertyNames, new int[0]);
 		private static readonly string []propertyNames = new string[] {"Color"};
@@ -100,7 +100,7 @@ namespace ChartFX.WinForms.Adornments {
 			propertyManager.Save(writer);
 			// Color is written only when the property manager reports index 0 should be serialized
 			// for this writer.
-			if (propertyManager.ShouldSerialize(writer, BackgroundDefaults.Zero))
+			if (propertyManager.ShouldSerialize(writer, PropertyIndexes.ColorIndex))
 				writer.Write("Color", solidColor);
 		}
 
@@ -118,11 +118,11 @@ namespace ChartFX.WinForms.Adornments {
 
 			// A found value goes through Set, so a loaded color counts as set and is saved again
 			// later.
-			if (propertyManager.ShouldSerialize(reader, BackgroundDefaults.Zero)) {
+			if (propertyManager.ShouldSerialize(reader, PropertyIndexes.ColorIndex)) {
 				Color col = Color.Empty;
 				found = reader.Read("Color", ref col);
 				if (found)
-					solidColor = propertyManager.Set(col, BackgroundDefaults.Zero);
+					solidColor = propertyManager.Set(col, PropertyIndexes.ColorIndex);
 			}
 
 			if (shouldReset && !found)
@@ -130,7 +130,7 @@ namespace ChartFX.WinForms.Adornments {
 		}
 
 		private bool ShouldSerializeColor() {
-			return propertyManager.IsSet(BackgroundDefaults.Zero);
+			return propertyManager.IsSet(PropertyIndexes.ColorIndex);
 		}
 
 		//---------- IAdornment implementation -------------
@@ -167,11 +167,11 @@ namespace ChartFX.WinForms.Adornments {
 			}
 		}
 
-		void IAdornment.RecalcLayout(AdornmentItem item, ref Rectangle layoutRectangle, ref Rectangle paintRectangle, int clientArea) {
+		void IAdornment.RecalcLayout(AdornmentItem item, ref Rectangle layoutRectangle, ref Rectangle paintRectangle, int nExtra) {
 		}
 
-		void IAdornment.GetInternalOffset(IAdornment host, DockArea hostDockArea, out int offsetX, out int offsetY) {
-			offsetY = offsetX = 0;
+		void IAdornment.GetInternalOffset(IAdornment adornment, DockArea dockArea, out int nLeft, out int nRight) {
+			nRight = nLeft = 0;
 		}
 
 		void IDisposable.Dispose() {
@@ -191,7 +191,7 @@ namespace ChartFX.WinForms.Adornments {
 			set {
 				// Set marks index 0 as set, which makes ShouldSerializeColor true until ResetColor
 				// clears it.
-				solidColor = propertyManager.Set(value, BackgroundDefaults.Zero);
+				solidColor = propertyManager.Set(value, PropertyIndexes.ColorIndex);
 				if (host != null) {
 					host.SetBackColor(value);
 					// The host is told to repaint only after its back color has been updated.
@@ -204,7 +204,7 @@ namespace ChartFX.WinForms.Adornments {
 		public void ResetColor() {
 			// Resetting clears the set flag and returns the field to Color.Empty, which Draw
 			// treats as no background.
-			solidColor = propertyManager.Reset(BackgroundDefaults.Zero, Color.Empty);
+			solidColor = propertyManager.Reset(PropertyIndexes.ColorIndex, Color.Empty);
 		}
 
 		/// <summary>
@@ -215,17 +215,16 @@ namespace ChartFX.WinForms.Adornments {
 			return "Solid Color";
 		}
 
-		Brush IBackgroundAdornmentPainter.BuildBrush(Rectangle paintRect, ref AdornmentInfo info, ref PaintInfo paintInfo, out Brush brushOut) {
-			// No secondary brush is produced; the caller owns and must dispose the returned brush.
-			brushOut = null;
+		Brush IBackgroundAdornmentPainter.BuildBrush(Rectangle paintRect, ref AdornmentInfo info, ref PaintInfo paintInfo, out Brush outer) {
+			// No outer brush is produced; the caller owns and must dispose the returned brush.
+			outer = null;
 			return new SolidBrush(Color);
 		}
 
 		AdornmentFlags IAdornment.Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle paintRectangle, ref AdornmentInfo info, ref PaintInfo paintInfo) {
 			// An empty color paints nothing and returns no flags, so the area is left as the
 			// caller drew it.
-			Color backColor = Color;
-			if (backColor.IsEmpty)
+			if (Color.IsEmpty)
 				return default(AdornmentFlags);
 
 			// Painting goes through paintInfo.gx, not the gx argument.

@@ -133,12 +133,12 @@ namespace ChartFX.WinForms.Adornments
 			bool hasColor = false;
 			if (this.managedProperties.ShouldSerialize(reader, 1))
 			{
-				// Read only overwrites cz when it succeeds, and hasColor records that, so a failed
+				// Read only overwrites clr when it succeeds, and hasColor records that, so a failed
 				// read never stores this placeholder.
-				Color cz = new Color();
-				hasColor = reader.Read("Color", ref cz);
+				Color clr = new Color();
+				hasColor = reader.Read("Color", ref clr);
 				if (hasColor)
-					this.color = this.managedProperties.Set<Color>(cz, 1);
+					this.color = this.managedProperties.Set<Color>(clr, 1);
 			}
 			if (useDefs && !hasColor)
 				this.ResetColor();

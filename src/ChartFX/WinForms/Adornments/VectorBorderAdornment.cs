@@ -36,7 +36,7 @@ namespace ChartFX.WinForms.Adornments
 			}
 		}
 
-		void IAdornment.RecalcLayout(AdornmentItem adornmentItem, ref Rectangle adornmentClientRect, ref Rectangle clientRect, int renderMode)
+		void IAdornment.RecalcLayout(AdornmentItem adornmentItem, ref Rectangle adornmentClientRect, ref Rectangle clientRect, int nExtra)
 		{
 			this.ResetInvariant();
 
@@ -72,10 +72,10 @@ namespace ChartFX.WinForms.Adornments
 			}
 		}
 
-		void IAdornment.GetInternalOffset(IAdornment adornment, DockArea dockFram, out int x, out int y)
+		void IAdornment.GetInternalOffset(IAdornment adornment, DockArea dockArea, out int nLeft, out int nRight)
 		{
-			x = 0;
-			y = 0;
+			nLeft = 0;
+			nRight = 0;
 		}
 
 		AdornmentFlags IAdornment.Flags
@@ -146,23 +146,23 @@ namespace ChartFX.WinForms.Adornments
 			}
 			if (objMargin is string)
 			{
-				IXamlObject pmargin = this.dataTemplate.FindChild((string)objMargin) as IXamlObject;
+				IXamlObject pmargin = this.dataTemplate.FindChild((string)objMargin);
 				if (pmargin != null)
 				{	// immediate ArrangeCore() is necessary!
 					// The template is arranged against rect without drawing (null graphics), so
 					// the child's BoundsArrange is current before the margins are measured from
 					// it.
 					this.dataTemplate.Paint(null, rect, 1, DataTemplatePaintFlags.None);
-					RectangleF x = pmargin.BoundsArrange;
+					RectangleF bounds = pmargin.BoundsArrange;
 					// A zero-width child counts as not laid out, and the lookup reports no margin.
-					if (x.Width != 0)
+					if (bounds.Width != 0)
 					{
 						// Example: rect (0,0,200,100) and child bounds (10,5,170,80) give left 10,
 						// top 5, right 20, bottom 15.
-						margin.X = x.X - rect.X;
-						margin.Y = x.Y - rect.Y;
-						margin.Width = rect.Right - x.Right;
-						margin.Height = rect.Bottom - x.Bottom;
+						margin.X = bounds.X - rect.X;
+						margin.Y = bounds.Y - rect.Y;
+						margin.Width = rect.Right - bounds.Right;
+						margin.Height = rect.Bottom - bounds.Bottom;
 						return true;
 					}
 				}
@@ -175,20 +175,20 @@ namespace ChartFX.WinForms.Adornments
 			float value = 0;
 			// nParam 0 or 2 is treated as horizontal. Each bound gets either a visual extent or 0,
 			// so a line spans its given direction inside the bounds.
-			bool horizontal = info.nParam == 0 || info.nParam == 2;
+			bool horizontal = info.nParam == (int)DockArea.Left || info.nParam == (int)DockArea.Right;
 			switch (binding.Name)
 			{
 			case "X1":
-				binding.Value = horizontal && info.nParam == 0 ? visualBounds.Width : value;
+				binding.Value = horizontal && info.nParam == (int)DockArea.Left ? visualBounds.Width : value;
 				break;
 			case "Y1":
-				binding.Value = !horizontal && info.nParam == 1 ? visualBounds.Height : value;
+				binding.Value = !horizontal && info.nParam == (int)DockArea.Top ? visualBounds.Height : value;
 				break;
 			case "X2":
-				binding.Value = !horizontal || info.nParam == 0 ? visualBounds.Width : value;
+				binding.Value = !horizontal || info.nParam == (int)DockArea.Left ? visualBounds.Width : value;
 				break;
 			case "Y2":
-				binding.Value = horizontal || info.nParam == 1 ? visualBounds.Height : value;
+				binding.Value = horizontal || info.nParam == (int)DockArea.Top ? visualBounds.Height : value;
 				break;
 			}
 		}
@@ -249,7 +249,7 @@ namespace ChartFX.WinForms.Adornments
 			SmoothFlags			oldSmooth = g.Smooth;
 			g.Smooth = SmoothFlags.AntiAlias;
 
-			RectangleF			plotBorder;
+			RectangleF			externalMargin;
 			RectangleF preMargin;
 
 			string marginKey = string.Empty;
@@ -266,7 +266,7 @@ namespace ChartFX.WinForms.Adornments
 
 			if (adornmentItem == AdornmentItem.Border || adornmentItem == AdornmentItem.InternalBorder)
 			{
-				if (GetExportMargin("externalMargin", out plotBorder, adornmentClientRect))
+				if (GetExportMargin("externalMargin", out externalMargin, adornmentClientRect))
 				{
 					// Border paints the area outside the external margin. InternalBorder instead
 					// grows its drawing rect by those margins across its thickness, so the shape
@@ -275,22 +275,22 @@ namespace ChartFX.WinForms.Adornments
 					{	// fills margins outside
 						Brush brush = new SolidBrush(info.clrExternal);
 						Pen pen = new Pen(info.clrExternal);
-						g.PaintRectangle(brush, pen, adornmentClientRect.Left, adornmentClientRect.Top, adornmentClientRect.Width, plotBorder.Top);
-						g.PaintRectangle(brush, pen, adornmentClientRect.Left, adornmentClientRect.Top, plotBorder.Left, adornmentClientRect.Height);
-						g.PaintRectangle(brush, pen, adornmentClientRect.Right - plotBorder.Width, adornmentClientRect.Top, plotBorder.Width, adornmentClientRect.Height);
-						g.PaintRectangle(brush, pen, adornmentClientRect.Left, adornmentClientRect.Bottom - plotBorder.Height, adornmentClientRect.Width, plotBorder.Height);
+						g.PaintRectangle(brush, pen, adornmentClientRect.Left, adornmentClientRect.Top, adornmentClientRect.Width, externalMargin.Top);
+						g.PaintRectangle(brush, pen, adornmentClientRect.Left, adornmentClientRect.Top, externalMargin.Left, adornmentClientRect.Height);
+						g.PaintRectangle(brush, pen, adornmentClientRect.Right - externalMargin.Width, adornmentClientRect.Top, externalMargin.Width, adornmentClientRect.Height);
+						g.PaintRectangle(brush, pen, adornmentClientRect.Left, adornmentClientRect.Bottom - externalMargin.Height, adornmentClientRect.Width, externalMargin.Height);
 						brush.Dispose();
 						pen.Dispose();
 					}
-					else if (info.nParam == 0 || info.nParam == 2)
+					else if (info.nParam == (int)DockArea.Left || info.nParam == (int)DockArea.Right)
 					{
-						clientRect.Y -= plotBorder.Top;
-						clientRect.Height += plotBorder.Top + plotBorder.Height;
+						clientRect.Y -= externalMargin.Top;
+						clientRect.Height += externalMargin.Top + externalMargin.Height;
 					}
 					else
 					{
-						clientRect.X -= plotBorder.Left;
-						clientRect.Width += plotBorder.Left + plotBorder.Width;
+						clientRect.X -= externalMargin.Left;
+						clientRect.Width += externalMargin.Left + externalMargin.Width;
 					}
 				}
 			}
@@ -385,10 +385,10 @@ namespace ChartFX.WinForms.Adornments
 			}
 		}
 
-		void IAdornment.Draw(IGraphicsEx g, Rectangle area, Color color)
+		void IAdornment.Draw(IGraphicsEx g, Rectangle area, Color clrExternal)
 		{
 			AdornmentInfo info = new AdornmentInfo();
-			info.clrExternal = color;
+			info.clrExternal = clrExternal;
 			info.bNoBack = true;
 			PaintInfo paintInfo = new PaintInfo();
 			paintInfo.adornment = this;
