@@ -148,10 +148,9 @@ namespace ChartFX.WinForms.Adornments
 
 			m_container.Load(reader);
 
-			IPersistBase persist = reader;
 			// Except in the Old64 style, any property missing or invalid in the stream is reset to
 			// its default. This stops values from an earlier state from leaking through.
-			reset = (persist.Style & PersistStyle.Old64) == 0;
+			reset = (reader.Style & PersistStyle.Old64) == 0;
 
 			valid = false;
 			if (m_container.ShouldSerialize(reader, PropertyIndex.TypeSlot))
@@ -327,7 +326,7 @@ namespace ChartFX.WinForms.Adornments
 			float[] positions = null;
 			float[] factor = null;
 			Color[] colors = null;
-			float pos;
+			float step;
 			LinearGradientMode mode = LinearGradientMode.Horizontal;
 			Brush brush = null;
 			Color clrFrom;
@@ -376,9 +375,9 @@ namespace ChartFX.WinForms.Adornments
 				if ((m_pos == null) || (m_pos.Count != colors.Length))
 				{
 					positions = new float[colors.Length];
-					pos = 1.0f / (positions.Length - 1);
+					step = 1.0f / (positions.Length - 1);
 					for (i = 0; i < (positions.Length - 1); i++)
-						positions[i] = i * pos;
+						positions[i] = i * step;
 					// The last stop is set to exactly 1.0 rather than computed, so rounding cannot
 					// leave it short of the end.
 					positions[positions.Length - 1] = 1.0f;
@@ -532,16 +531,16 @@ namespace ChartFX.WinForms.Adornments
 			return AdornmentFlags.Paint;
 		}
 
-		void IAdornment.RecalcLayout(AdornmentItem item, ref Rectangle container, ref Rectangle bounds, int points)
+		void IAdornment.RecalcLayout(AdornmentItem item, ref Rectangle container, ref Rectangle bounds, int nExtra)
 		{
 			// These bounds are cached for the next BuildBrush call. They are stored as given, and
 			// the offset is applied only when drawing.
 			m_rectCur = bounds;
 		}
 
-		void IAdornment.GetInternalOffset(IAdornment incl, DockArea area, out int del, out int dt)
+		void IAdornment.GetInternalOffset(IAdornment adornment, DockArea area, out int nLeft, out int nRight)
 		{
-			del = dt = 0;
+			nLeft = nRight = 0;
 		}
 		#endregion
 
@@ -549,7 +548,7 @@ namespace ChartFX.WinForms.Adornments
 		/// <include file='Include/GradientBackground/Doc.xml' path='Comments/ClassMember[@type="GradientBackground"]/*' />
 		AdornmentFlags IAdornment.Flags
 		{
-			get { return 0; }
+			get { return AdornmentFlags.None; }
 		}
 		#endregion
 

@@ -197,9 +197,9 @@ namespace ChartFX.WinForms.Adornments
         /// <summary>
         /// This painter never supplies a brush. All painting goes through IAdornment.Draw.
         /// </summary>
-        Brush IBackgroundAdornmentPainter.BuildBrush(Rectangle r, ref AdornmentInfo ai, ref PaintInfo pi, out Brush auxEvalBrush)
+        Brush IBackgroundAdornmentPainter.BuildBrush(Rectangle r, ref AdornmentInfo ai, ref PaintInfo pi, out Brush outer)
         {
-            auxEvalBrush = null;
+            outer = null;
             return (null);
         }
 
@@ -207,31 +207,31 @@ namespace ChartFX.WinForms.Adornments
 
         #region IAdornment implementation
 
-        AdornmentFlags IAdornment.Draw(AdornmentItem ai, IGraphicsEx gx, ref Rectangle rect, ref AdornmentInfo ai2, ref PaintInfo pi)
+        AdornmentFlags IAdornment.Draw(AdornmentItem item, IGraphicsEx gx, ref Rectangle rect, ref AdornmentInfo ai, ref PaintInfo pi)
         {
-            Color c;
+            Color clrBack;
             // An empty color in the adornment info means the host's background element color is
             // used instead, when there is a host.
-            if (ai2.clrBack.IsEmpty && ai2.host != null)
+            if (ai.clrBack.IsEmpty && ai.host != null)
             {
-                c = ai2.host.GetElementColor(AdornmentElementColor.Background);
+                clrBack = ai.host.GetElementColor(AdornmentElementColor.Background);
             }
             else
             {
-                c = ai2.clrBack;
+                clrBack = ai.clrBack;
             }
 
             // With no image, only the background color is painted.
             if (Image == null)
             {
-                FillByBackground(gx, rect, c, pi.clippingPath);
+                FillByBackground(gx, rect, clrBack, pi.clippingPath);
                 return (AdornmentFlags.Paint);
             }
 
             // The rectangle from the last layout pass takes priority. The rect passed in is used
             // only before any layout has run.
             Rectangle rcClient = rcContent.IsEmpty ? rect : rcContent;
-            Point ptOffset = ai2.ptOffset;
+            Point ptOffset = ai.ptOffset;
             // When the frame is not being painted, the stored content rectangle is shifted back by
             // the adornment offset, so the image stays anchored while the area scrolls or moves.
             // While painting the frame without dispatch, the current rect is used instead.
@@ -275,7 +275,7 @@ namespace ChartFX.WinForms.Adornments
                 case ImageMode.Center:
                 case ImageMode.Watermark:
 
-                    FillByBackground(gx, rect, c, pi.clippingPath);
+                    FillByBackground(gx, rect, clrBack, pi.clippingPath);
 
                     // Centering uses integer division, so an odd leftover pixel goes to the right
                     // or bottom. For example, a 101-wide client with a 50-wide image gives x = X +
@@ -319,7 +319,7 @@ namespace ChartFX.WinForms.Adornments
                         break;
                     }
 
-                    FillByBackground(gx, rect, c, pi.clippingPath);
+                    FillByBackground(gx, rect, clrBack, pi.clippingPath);
 
                     ColorMatrix cm = new ColorMatrix();
                     // Matrix33 scales the alpha channel, so the watermark is drawn at 40% of its
@@ -342,7 +342,7 @@ namespace ChartFX.WinForms.Adornments
 
                 case ImageMode.Clipped:
 
-                    FillByBackground(gx, rect, c, pi.clippingPath);
+                    FillByBackground(gx, rect, clrBack, pi.clippingPath);
                     // The offset is subtracted from the image size, so an offset at or beyond the
                     // image width yields Rectangle.Empty. The result is also trimmed so it does
                     // not run past rect's right or bottom edge.
@@ -364,16 +364,16 @@ namespace ChartFX.WinForms.Adornments
                     // image covers the whole area anyway.
                     if (hasAlpha)
                     {
-                        FillByBackground(gx, rect, c, pi.clippingPath);
+                        FillByBackground(gx, rect, clrBack, pi.clippingPath);
                     }
-                    gx.DrawImage(Image, (RectangleF)rcClient);
+                    gx.DrawImage(Image, rcClient);
                     break;
 
                 case ImageMode.Tile:
 
                     if (hasAlpha)
                     {
-                        FillByBackground(gx, rect, c, pi.clippingPath);
+                        FillByBackground(gx, rect, clrBack, pi.clippingPath);
                     }
                     Point ptImageOffset = rect.Location;
                     if ((pi.paintBar & PaintBar.PaintingFrame) == 0)
@@ -428,16 +428,16 @@ namespace ChartFX.WinForms.Adornments
             return (AdornmentFlags.Paint);
         }
 
-        void IAdornment.RecalcLayout(AdornmentItem ai, ref Rectangle r1, ref Rectangle r2, int iUnused)
+        void IAdornment.RecalcLayout(AdornmentItem item, ref Rectangle r, ref Rectangle rc, int nExtra)
         {
             // Only the second rectangle is kept. It becomes the client area used to place the
             // image on the next Draw.
-            rcContent = r2;
+            rcContent = rc;
         }
 
-        void IAdornment.GetInternalOffset(IAdornment adornment, DockArea area, out int lx, out int ly)
+        void IAdornment.GetInternalOffset(IAdornment adornment, DockArea area, out int nLeft, out int nRight)
         {
-            lx = ly = 0;
+            nLeft = nRight = 0;
         }
 
         [System.CLSCompliant(false)]
