@@ -62,13 +62,13 @@ namespace ChartFX.WinForms.Adornments {
 		}
 		private void Save(IPersistWriter writer) {
 			PropertyManager.Save(writer);
-			if (PropertyManager.ShouldSerialize(writer, 0)) {
+			if (PropertyManager.ShouldSerialize(writer, PropertySlots.TypeIndex)) {
 				writer.WriteEnum("Type", (ulong)x_nType, typeof(SimpleBorderType));
 			}
-			if (PropertyManager.ShouldSerialize(writer, 1)) {
+			if (PropertyManager.ShouldSerialize(writer, PropertySlots.ColorIndex)) {
 				writer.Write("Color", x_clrOuter);
 			}
-			if (PropertyManager.ShouldSerialize(writer, 2)) {
+			if (PropertyManager.ShouldSerialize(writer, PropertySlots.InternalOppositeIndex)) {
 				writer.Write("InternalOpposite", x_bInternalOpposite);
 			}
 		}
@@ -88,32 +88,32 @@ namespace ChartFX.WinForms.Adornments {
 			bAttr = false;
 			// Each property is read only when its PropertyManager slot allows it. bAttr is cleared
 			// before each property, so a slot that is skipped counts as unread.
-			if (PropertyManager.ShouldSerialize(reader, 0)) {
+			if (PropertyManager.ShouldSerialize(reader, PropertySlots.TypeIndex)) {
 				nType = (SimpleBorderType)(int)reader.ReadEnum("Type", typeof(SimpleBorderType), out bAttr);
 				if (bAttr) {
-					x_nType = PropertyManager.Set<SimpleBorderType>(nType, 0);
+					x_nType = PropertyManager.Set<SimpleBorderType>(nType, PropertySlots.TypeIndex);
 				}
 			}
 			if (bResetUnread && !bAttr) {
 				ResetType();
 			}
 			bAttr = false;
-			if (PropertyManager.ShouldSerialize(reader, 1)) {
+			if (PropertyManager.ShouldSerialize(reader, PropertySlots.ColorIndex)) {
 				clr = default(Color);
 				bAttr = reader.Read("Color", ref clr);
 				if (bAttr) {
-					x_clrOuter = PropertyManager.Set<Color>(clr, 1);
+					x_clrOuter = PropertyManager.Set<Color>(clr, PropertySlots.ColorIndex);
 				}
 			}
 			if (bResetUnread && !bAttr) {
 				ResetColor();
 			}
 			bAttr = false;
-			if (PropertyManager.ShouldSerialize(reader, 2)) {
+			if (PropertyManager.ShouldSerialize(reader, PropertySlots.InternalOppositeIndex)) {
 				bOpposite = false;
 				bAttr = reader.Read("InternalOpposite", ref bOpposite);
 				if (bAttr) {
-					x_bInternalOpposite = PropertyManager.Set<bool>(bOpposite, 2);
+					x_bInternalOpposite = PropertyManager.Set<bool>(bOpposite, PropertySlots.InternalOppositeIndex);
 				}
 			}
 			if (bResetUnread && !bAttr) {
@@ -124,28 +124,28 @@ namespace ChartFX.WinForms.Adornments {
 
 		#region Shoud Serialize Functions
 		private bool ShouldSerializeType() {
-			return PropertyManager.IsSet(0);
+			return PropertyManager.IsSet(PropertySlots.TypeIndex);
 		}
 		/// <include file='doc.xml' path='doc/members/member[@name="M:ChartFX.WinForms.Adornments.SimpleBorder.ResetType"]/*'/>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ResetType() {
-			x_nType = PropertyManager.Reset<SimpleBorderType>(0, SimpleBorderType.Color);
+			x_nType = PropertyManager.Reset<SimpleBorderType>(PropertySlots.TypeIndex, SimpleBorderType.Color);
 		}
 		private bool ShouldSerializeColor() {
-			return PropertyManager.IsSet(1);
+			return PropertyManager.IsSet(PropertySlots.ColorIndex);
 		}
 		/// <include file='doc.xml' path='doc/members/member[@name="M:ChartFX.WinForms.Adornments.SimpleBorder.ResetColor"]/*'/>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ResetColor() {
-			x_clrOuter = PropertyManager.Reset<Color>(1, Color.Empty);
+			x_clrOuter = PropertyManager.Reset<Color>(PropertySlots.ColorIndex, Color.Empty);
 		}
 		private bool ShouldSerializeInternalOpposite() {
-			return PropertyManager.IsSet(2);
+			return PropertyManager.IsSet(PropertySlots.InternalOppositeIndex);
 		}
 		/// <include file='doc.xml' path='doc/members/member[@name="M:ChartFX.WinForms.Adornments.SimpleBorder.ResetInternalOpposite"]/*'/>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ResetInternalOpposite() {
-			x_bInternalOpposite = PropertyManager.Reset<bool>(2, false);
+			x_bInternalOpposite = PropertyManager.Reset<bool>(PropertySlots.InternalOppositeIndex, false);
 		}
 		#endregion
 		#region Construction & Destruction
@@ -153,11 +153,11 @@ namespace ChartFX.WinForms.Adornments {
 		public SimpleBorder() : this(SimpleBorderType.Color) {}
 		/// <include file='doc.xml' path='doc/members/member[@name="M:ChartFX.WinForms.Adornments.SimpleBorder.#ctor(ChartFX.WinForms.Adornments.SimpleBorderType,System.Drawing.Color)"]/*'/>
 		public SimpleBorder(SimpleBorderType type, Color clr) {
-			x_nType				= PropertyManager.Set<SimpleBorderType>(type, 0);
+			x_nType				= PropertyManager.Set<SimpleBorderType>(type, PropertySlots.TypeIndex);
 			// An empty colour is left unset so the host colour still applies and the colour is not
 			// serialized.
 			if (!clr.IsEmpty) {
-				x_clrOuter			= PropertyManager.Set<Color>(clr, 1);
+				x_clrOuter			= PropertyManager.Set<Color>(clr, PropertySlots.ColorIndex);
 			}
 		}
 		/// <include file='doc.xml' path='doc/members/member[@name="M:ChartFX.WinForms.Adornments.SimpleBorder.#ctor(ChartFX.WinForms.Adornments.SimpleBorderType)"]/*'/>
@@ -461,7 +461,7 @@ namespace ChartFX.WinForms.Adornments {
 				return x_nType;
 			}
 			set {
-				x_nType				= PropertyManager.Set<SimpleBorderType>(value,0);
+				x_nType				= PropertyManager.Set<SimpleBorderType>(value,PropertySlots.TypeIndex);
 				if (x_host != null) {
 					// Changing the type can change sizes and printability, so the host is asked
 					// for a full update. Colour and InternalOpposite changes pass false.
@@ -485,7 +485,7 @@ namespace ChartFX.WinForms.Adornments {
 				return x_clrOuter;
 			}
 			set {
-				x_clrOuter				= PropertyManager.Set<Color>(value,1);
+				x_clrOuter				= PropertyManager.Set<Color>(value,PropertySlots.ColorIndex);
 				if (x_host != null) {
 					x_host.OnAdornmentDirty(false, false);
 				}
@@ -501,7 +501,7 @@ namespace ChartFX.WinForms.Adornments {
 				return x_bInternalOpposite;
 			}
 			set {
-				x_bInternalOpposite		= PropertyManager.Set<bool>(value,2);
+				x_bInternalOpposite		= PropertyManager.Set<bool>(value,PropertySlots.InternalOppositeIndex);
 				if (x_host != null) {
 					x_host.OnAdornmentDirty(false, false);
 				}
