@@ -6,8 +6,6 @@ namespace ChartFX.WinForms.Adornments
 
     using SysaVo.WinForms.Internal;
 
-    using IGraphicsEx = SysaVo.WinForms.Internal.IGraphicsEx;
-
     internal sealed class TitleAdornment
     {
         internal Rectangle titleMargin;

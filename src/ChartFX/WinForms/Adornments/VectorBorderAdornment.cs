@@ -173,22 +173,22 @@ namespace ChartFX.WinForms.Adornments
 		private void SetBoundAttributes(Binding binding, ref RectangleF visualBounds, ref AdornmentInfo info)
 		{
 			float value = 0;
-			// nParam 0 or 2 is treated as horizontal. Each bound gets either a visual extent or 0,
-			// so a line spans its given direction inside the bounds.
-			bool horizontal = info.nParam == (int)DockArea.Left || info.nParam == (int)DockArea.Right;
+			// A Left or Right strip (nParam 0 or 2) is vertical. Each bound gets either a visual
+			// extent or 0, so a line spans its given direction inside the bounds.
+			bool vertical = AdornmentUtils.IsVertical((DockArea)info.nParam);
 			switch (binding.Name)
 			{
 			case "X1":
-				binding.Value = horizontal && info.nParam == (int)DockArea.Left ? visualBounds.Width : value;
+				binding.Value = vertical && info.nParam == (int)DockArea.Left ? visualBounds.Width : value;
 				break;
 			case "Y1":
-				binding.Value = !horizontal && info.nParam == (int)DockArea.Top ? visualBounds.Height : value;
+				binding.Value = !vertical && info.nParam == (int)DockArea.Top ? visualBounds.Height : value;
 				break;
 			case "X2":
-				binding.Value = !horizontal || info.nParam == (int)DockArea.Left ? visualBounds.Width : value;
+				binding.Value = !vertical || info.nParam == (int)DockArea.Left ? visualBounds.Width : value;
 				break;
 			case "Y2":
-				binding.Value = horizontal || info.nParam == (int)DockArea.Top ? visualBounds.Height : value;
+				binding.Value = vertical || info.nParam == (int)DockArea.Top ? visualBounds.Height : value;
 				break;
 			}
 		}
@@ -282,7 +282,7 @@ namespace ChartFX.WinForms.Adornments
 						brush.Dispose();
 						pen.Dispose();
 					}
-					else if (info.nParam == (int)DockArea.Left || info.nParam == (int)DockArea.Right)
+					else if (AdornmentUtils.IsVertical((DockArea)info.nParam))
 					{
 						clientRect.Y -= externalMargin.Top;
 						clientRect.Height += externalMargin.Top + externalMargin.Height;
